@@ -1,0 +1,4 @@
+namespace BT
+{
+    public enum BT_Events { READ, WRITE };
+}

@@ -1,0 +1,4 @@
+namespace BT
+{
+  public delegate void BT_USB_State_EventHandler(object sender, BT_USB_StateEventArgs e);
+}
