@@ -651,6 +651,10 @@ namespace A550
             ERR_NOT_VALID
         }
 
+        public class FireplaceIdType
+        {
+        }
+
         public enum FloorTypeType
         {
             FLOOR_HAND,

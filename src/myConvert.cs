@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 
-using ZIV;
+using static A550.ZIV;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;

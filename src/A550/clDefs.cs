@@ -192,6 +192,19 @@ namespace A550
     }
 
 
+    public enum eAction_Activity
+    {
+        select_mrw = 11,
+        create_copy = 12,
+        saveFormat = 13
+    }
+
+    public enum eRB
+    {
+        Hinten,
+        Vorne
+    }
+
     public enum REQUEST_CODE
     {
         WEB_PORT_EINGABE

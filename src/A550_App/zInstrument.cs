@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using BT;
 using Android.Graphics;
-using S = AS.C_Statics;
 using LayoutParams = Android.Views.ViewGroup.LayoutParams;
 
 

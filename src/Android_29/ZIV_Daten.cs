@@ -497,7 +497,7 @@ namespace A550
 
                     XmlAttribute attribut = doc.CreateAttribute("FuelId");
                     attribut.Value = ZIV.FuelIdType_ToString(FuelIdType);
-                    out_node.SetAttributeNode(attribut);
+                    ((XmlElement)out_node).SetAttributeNode(attribut);
 
                     string_Add_to_Node(doc, out_node, "Name", Name);
 

@@ -10,9 +10,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using myMath;
 using BT;
-using CheckA600;
 
 
 namespace A550

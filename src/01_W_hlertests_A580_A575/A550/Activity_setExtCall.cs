@@ -138,8 +138,8 @@ namespace A550
 			layout_butt.Orientation = Orientation.Horizontal;
 			layout_butt.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
 			layout_butt.SetPadding(2, 2, 2, 2);
-			butt[(int)eButtAction.ABBRUCH] = butt_abbruch = new myButton(this, eButtAction.ABBRUCH);
-			butt[(int)eButtAction.OK] = butt_ok = new myButton(this, eButtAction.OK);
+			butt[0] = butt_abbruch = new myButton(this, eButtAction.ABBRUCH);
+			butt[1] = butt_ok = new myButton(this, eButtAction.OK);
 
 			LinearLayout[] LL_spalte = new LinearLayout[1];
 

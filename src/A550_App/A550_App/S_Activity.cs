@@ -22,8 +22,6 @@ using System.IO;
 using Android.Graphics.Drawables;
 using Android.Preferences;
 using Android.Telephony;
-using Be.Timvw.Framework.ComponentModel;
-using Bussen;
 using A550;
 using Android.Content.Res;
 
@@ -143,16 +141,16 @@ namespace A550
                 textMan = konfig_A600.textMan;
                 btSondenName_old = konfig_A600.btSondenName;
 
-                bt = new A550.BT.BT_1();
+                bt = new BT.BT_1();
                 bt.connectedDeviceAddresse = konfig_A600.btSondenAddresse;
                 bt.connectedDeviceName = konfig_A600.btSondenName;
 
-                sonde = new A550.BT.GA_550();
+                sonde = new BT.GA_550();
                 sonde.Bt1 = bt;
                 sonde.ziv_Daten = new ZIV_Daten();
                 konfig_A600.sonde = sonde;
                 konfig_A600.sondeEventHandler_action = sondeEventHandler_action = new Action(sondeEventHandler);
-                sonde.Bt1.sondeEvent += new A550.BT.SondeEventHandler(sondeEventHandler);
+                sonde.Bt1.sondeEvent += new BT.SondeEventHandler(sondeEventHandler);
                 
                 webService = konfig_A600.webService = new WebService(this);
                 fertl = konfig_A600.fertl = new Fertl(this);
@@ -167,7 +165,7 @@ namespace A550
                 sonde = konfig_A600.sonde;
                 konfig_A600.sondeEventHandler_action = sondeEventHandler_action = new Action(sondeEventHandler);
                 bt = sonde.Bt1;
-                sonde.Bt1.sondeEvent += new A550.BT.SondeEventHandler(sondeEventHandler);
+                sonde.Bt1.sondeEvent += new BT.SondeEventHandler(sondeEventHandler);
 
                 fertl = konfig_A600.fertl;
                 webService = konfig_A600.webService;
@@ -256,7 +254,7 @@ namespace A550
             instantCount--;
             bool timer_andere_Activity_aktiv = display.Rotation == display_orient;
             timer.Tick -= new EventHandler(timer_Tick);
-            sonde.Bt1.sondeEvent -= new A550.BT.SondeEventHandler(sondeEventHandler);
+            sonde.Bt1.sondeEvent -= new BT.SondeEventHandler(sondeEventHandler);
 
             //wenn es die letzte Actvity war
             if (timer_andere_Activity_aktiv)
@@ -622,7 +620,7 @@ namespace A550
         private static BT.SondeEvents sondeEventHandler_sondeEvent;
         private Action sondeEventHandler_action;
 
-        void sondeEventHandler(Object sender, A550.BT.SondeEventArgs seA)
+        void sondeEventHandler(Object sender, BT.SondeEventArgs seA)
         {
             if (seA != null)
             {

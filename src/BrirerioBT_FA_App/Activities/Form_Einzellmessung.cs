@@ -13,7 +13,6 @@ using Android.OS;
 using Android.Print;
 using Android.Content.PM;
 
-using Com.Xfinium.Pdf;
 
 #endregion
 

@@ -78,6 +78,30 @@ namespace A550 {
 			// aapt resource value: 0x7f02000d
 			public const int Elnero_logo_pur = 2130837517;
 			
+			// aapt resource value: 0x7f02000e
+			public const int WLogo = 2130837518;
+			
+			// aapt resource value: 0x7f02000f
+			public const int back_btn_w = 2130837519;
+			
+			// aapt resource value: 0x7f020010
+			public const int stop_btn_w = 2130837520;
+			
+			// aapt resource value: 0x7f020011
+			public const int setup = 2130837521;
+			
+			// aapt resource value: 0x7f020012
+			public const int send = 2130837522;
+			
+			// aapt resource value: 0x7f020013
+			public const int grafik = 2130837523;
+			
+			// aapt resource value: 0x7f020014
+			public const int messwerte = 2130837524;
+			
+			// aapt resource value: 0x7f020015
+			public const int fach_selected = 2130837525;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -127,6 +151,9 @@ namespace A550 {
 			
 			// aapt resource value: 0x7f030003
 			public const int tree_listV = 2130903043;
+			
+			// aapt resource value: 0x7f030004
+			public const int task_device_view = 2130903044;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -7,8 +7,6 @@ using System.Text;
 
 using System.Threading;
 
-using FRgeraete;
-using fastJSON;
 using BT;
 
 using static System.Net.Mime.MediaTypeNames;
@@ -101,7 +99,6 @@ namespace A550
                 
                 listener.BeginGetContext(new AsyncCallback(HandleRequest), listener);
 
-                RestThread.Abort();
         }
 
         /// <summary>

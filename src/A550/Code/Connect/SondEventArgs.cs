@@ -9,6 +9,16 @@ using Android.Widget;
 namespace BT
 {
     public delegate void SondeEventHandler(object sender, SondeEventArgs e);
+
+    public class SondeEventArgs : System.EventArgs
+    {
+        public SondeEvents sondeEvent;
+
+        public SondeEventArgs(SondeEvents sondeEvent)
+        {
+            this.sondeEvent = sondeEvent;
+        }
+    }
     
     
     public enum SondeEvents 
@@ -24,7 +34,8 @@ namespace BT
         SondeNeuDaten,
         SondeAbgeschaltet,
         OpenError,
-        Error
+        Error,
+        not_Connect
     }
 
  

@@ -80,10 +80,10 @@ namespace A550
             transmission = XmlDoc.CreateElement("SingleResult");
             attr = XmlDoc.CreateAttribute("xmlns");
             attr.Value = @"urn:ZIV-schema";
-            transmission.SetAttributeNode(attr);
+            ((XmlElement)transmission).SetAttributeNode(attr);
             attr = XmlDoc.CreateAttribute("TransmissionId");
             attr.Value = TransmissionId;
-            transmission.SetAttributeNode(attr);
+            ((XmlElement)transmission).SetAttributeNode(attr);
             XmlDoc.AppendChild(transmission);
 
             // create Device
@@ -537,7 +537,7 @@ namespace A550
             XmlNode fuelnode = XmlDoc.CreateElement("Fuel");
             XmlAttribute attr = XmlDoc.CreateAttribute("FuelId");
             attr.Value = fuel.ZivName;
-            fuelnode.SetAttributeNode(attr);
+            ((XmlElement)fuelnode).SetAttributeNode(attr);
             fuelnode = XmlSetStringNode(fuelnode, "Name", fuel.Name);
             fuelnode = XmlSetStringNode(fuelnode, "Aggregate", fuel.Aggregate);
             fuelnode = XmlSetNumberNode(fuelnode, "A2", fuel.A2);
@@ -651,7 +651,7 @@ namespace A550
             XmlNode fireplacenode = XmlDoc.CreateElement("Fireplace");
             XmlAttribute attr = XmlDoc.CreateAttribute("FireplaceNumber");
             attr.Value = fireplace.FireplaceNumber.ToString(NumFormat);
-            fireplacenode.SetAttributeNode(attr);
+            ((XmlElement)fireplacenode).SetAttributeNode(attr);
             fireplacenode.AppendChild(AddressToXmlNode(fireplace.Address));
             fireplacenode = XmlSetStringNode(fireplacenode, "InstallPlace", fireplace.InstallPlace);
             fireplacenode.AppendChild(FuelToXmlNode(fireplace.Fuel));
@@ -781,18 +781,18 @@ namespace A550
                 node.InnerText = value.ToString(NumFormat);
                 XmlAttribute attr = XmlDoc.CreateAttribute("Unit");
                 attr.Value = unit;
-                node.SetAttributeNode(attr);
+                ((XmlElement)node).SetAttributeNode(attr);
                 if (!String.IsNullOrEmpty(average))
                 {
                     attr = XmlDoc.CreateAttribute("Average");
                     attr.Value = average;  // AVG_30 AVG_900
-                    node.SetAttributeNode(attr);
+                    ((XmlElement)node).SetAttributeNode(attr);
                 }
                 if (!Double.IsNaN(uncertainty))
                 {
                     attr = XmlDoc.CreateAttribute("Uncertainty");
                     attr.Value = uncertainty.ToString(NumFormat);
-                    node.SetAttributeNode(attr);
+                    ((XmlElement)node).SetAttributeNode(attr);
                     double eval = value - uncertainty;
                     if (eval < 0.0d)
                     {
@@ -800,7 +800,7 @@ namespace A550
                     }
                     attr = XmlDoc.CreateAttribute("EvaluationValue");
                     attr.Value = eval.ToString(NumFormat);
-                    node.SetAttributeNode(attr);
+                    ((XmlElement)node).SetAttributeNode(attr);
                 }
                 parentnode.AppendChild(node);
             }

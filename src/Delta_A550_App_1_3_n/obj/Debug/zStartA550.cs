@@ -15,7 +15,7 @@ namespace A550
 	using Android.OS;
 	using Android.Graphics;
 
-	using ZIV;
+	using static A550.ZIV;
 	using BT;
 
 

@@ -10,7 +10,6 @@ using Android.Graphics;
 using System;
 using Android.Provider;
 using Android.Database;
-using A550.Share;
 
 using Xfinium.Pdf;
 

@@ -13,7 +13,6 @@ using System;
 using Android.Provider;
 using Android.Database;
 using Android.Graphics;
-using A550.Share;
 
 namespace A550
 {

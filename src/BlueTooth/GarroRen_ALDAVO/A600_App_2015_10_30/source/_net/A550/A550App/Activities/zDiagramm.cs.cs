@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Graphics.Drawables;
 using Android.OS;
-using myMeasure;
 using BT;
 
 namespace A550
