@@ -155,7 +155,7 @@ namespace A550
     private static string s_path_save = Konfiguration.s_Speicherort;
     private static string s_mail_Addresse = Konfiguration.s_MailAdresse_Messungen;
     private static bool b_mailAnhang = Konfiguration.b_MailAnhang;
-    private static string[] s_Kopfzeilen = S_Activity.konfig_A600.str_PDF_Kopfzeilen;
+    private static string[] s_Kopfzeilen = (string[])S_Activity.konfig_A600.str_PDF_Kopfzeilen.Clone();
     #endregion
     #region private inner Classes
     #region inner Class: zWebPortEingabe
@@ -919,11 +919,11 @@ namespace A550
           switch (b.buttAction)
           {
             case eButtAction.OK:
-              S_Activity.konfig_A600.str_PDF_Kopfzeilen = ActivityEingabe.s_Kopfzeilen;
+              S_Activity.konfig_A600.str_PDF_Kopfzeilen = (string[])ActivityEingabe.s_Kopfzeilen.Clone();
               parentActivity.Finish();
               break;
             case eButtAction.ABBRUCH:
-              ActivityEingabe.s_Kopfzeilen = S_Activity.konfig_A600.str_PDF_Kopfzeilen;
+              ActivityEingabe.s_Kopfzeilen = (string[])S_Activity.konfig_A600.str_PDF_Kopfzeilen.Clone();
               parentActivity.Finish();
               break;
             default: break;

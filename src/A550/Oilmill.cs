@@ -210,6 +210,7 @@ namespace A550
         public bool b_Formatabfrage;
         private const string str_Formatabfrage = "Formatabfrage";
         private const string str_MeasureMail = "MeasureMail";
+        private const string str_MailAnhang = "MailAnhang";
         private const string str_SavePath = "SavePath";
         private const string str_RowPdf_0 = "RowPdf_0";
         private const string str_RowPdf_1 = "RowPdf_1";
@@ -242,7 +243,7 @@ namespace A550
 
         private string[] SpaltenNamen = { str_BT_Sonde_N, str_BT_Sonde_A, str_WEB_PortNr, str_IndexArray, str_diagramm_wertanzahl, 
                                             str_Betriebsmod_bei_externem_Aufruf, str_Formatabfrage, str_CSV, str_XML, str_PDF, 
-                                            str_Bild, str_MeasureMail, str_SavePath, str_RowPdf_0, str_RowPdf_1, str_RowPdf_2,
+                                            str_Bild, str_MeasureMail, str_MailAnhang, str_SavePath, str_RowPdf_0, str_RowPdf_1, str_RowPdf_2,
                                             str_RowPdf_3, str_RowPdf_4, str_RowPdf_5 };
 
         #endregion
@@ -340,6 +341,10 @@ namespace A550
 
                                         case str_MeasureMail:
                                             s_MailAdresse_Messungen = str;
+                                            break;
+
+                                        case str_MailAnhang:
+                                            b_MailAnhang = str_YES.Equals(str);
                                             break;
 
                                         case str_SavePath:
@@ -565,6 +570,10 @@ namespace A550
 
                         case str_MeasureMail:
                             str = s_MailAdresse_Messungen;
+                            break;
+
+                        case str_MailAnhang:
+                            str = (b_MailAnhang ? str_YES : str_NO);
                             break;
 
                         case str_SavePath:

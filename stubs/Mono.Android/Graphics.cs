@@ -81,9 +81,10 @@ namespace Android.Graphics
 
         public int Width { get; private set; }
         public int Height { get; private set; }
+        internal string Name;
 
         public static Bitmap CreateBitmap(int width, int height, Config config) { return new Bitmap { Width = width, Height = height }; }
-        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap { Width = dstWidth, Height = dstHeight }; }
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) { return new Bitmap { Width = dstWidth, Height = dstHeight, Name = src.Name }; }
 
         public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
         {
@@ -103,7 +104,7 @@ namespace Android.Graphics
         public void DrawARGB(int a, int r, int g, int b) { }
         public void DrawText(string text, float x, float y, Paint paint) { if (!string.IsNullOrEmpty(text)) Texte.Add(text); }
         public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
-        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
+        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { if (bitmap.Name != null) Texte.Add("<" + bitmap.Name + ">"); }
         public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
     }
 }

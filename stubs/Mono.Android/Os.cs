@@ -56,27 +56,33 @@ namespace Android.Content.Res
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id)
         {
-            // Platzhalter: ein leeres Bild, gezeichnet wird nichts
-            return new Android.Graphics.Drawables.BitmapDrawable(Android.Graphics.Bitmap.CreateBitmap(64, 64, Android.Graphics.Bitmap.Config.Argb8888));
+            // Platzhalter: ein leeres Bild mit dem Namen der Ressource, gezeichnet wird nichts
+            var bild = Android.Graphics.Bitmap.CreateBitmap(64, 64, Android.Graphics.Bitmap.Config.Argb8888);
+            bild.Name = Name("Drawable", id);
+            return new Android.Graphics.Drawables.BitmapDrawable(bild);
         }
 
         public string GetText(int id)
         {
-            string name = null;
-            Assembly app = PhoneHost.AppAssembly;
-            Type r = app == null ? null : Array.Find(app.GetTypes(), t => t.Name == "String" && t.DeclaringType != null && t.DeclaringType.Name == "Resource");
-            if (r != null)
-                foreach (FieldInfo f in r.GetFields(BindingFlags.Public | BindingFlags.Static))
-                    if (f.IsLiteral && (int)f.GetRawConstantValue() == id)
-                        name = f.Name;
-            if (name == null)
-                throw new NotFoundException("String resource ID #0x" + id.ToString("x"));
+            string name = Name("String", id);
             if (texte == null)
-                texte = LeseStrings(app);
+                texte = LeseStrings(PhoneHost.AppAssembly);
             string text;
             if (!texte.TryGetValue(name, out text))
                 throw new NotFoundException("String resource " + name);
             return text;
+        }
+
+        // Der Name einer Ressourcen-ID aus der Klasse Resource des Apps
+        static string Name(string art, int id)
+        {
+            Assembly app = PhoneHost.AppAssembly;
+            Type r = app == null ? null : Array.Find(app.GetTypes(), t => t.Name == art && t.DeclaringType != null && t.DeclaringType.Name == "Resource");
+            if (r != null)
+                foreach (FieldInfo f in r.GetFields(BindingFlags.Public | BindingFlags.Static))
+                    if (f.IsLiteral && (int)f.GetRawConstantValue() == id)
+                        return f.Name;
+            throw new NotFoundException(art + " resource ID #0x" + id.ToString("x"));
         }
 
         static Dictionary<string, string> LeseStrings(Assembly app)

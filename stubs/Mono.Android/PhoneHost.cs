@@ -349,7 +349,10 @@ public static class PhoneHost
         sb.Append(" ===\n");
         foreach (Element e in Bildschirm())
         {
-            string text = e.Text.Replace("\r\n", " / ").Replace("\n", " / ");
+            string text = e.View is Android.Webkit.WebView ? e.Text.Replace("\n", "\n    ") : e.Text.Replace("\r\n", " / ").Replace("\n", " / ");
+            var cb = e.View as CompoundButton;
+            if (cb != null)
+                text = (cb.Checked ? "(x) " : "( ) ") + text;
             if (e.Nr > 0)
                 sb.Append('[').Append(e.Nr).Append("] ").Append(text).Append(e.View.Enabled ? "" : "  (gesperrt)");
             else
@@ -379,7 +382,7 @@ public static class PhoneHost
         string text = string.Join(" ", v.gezeichnet);
         var web = v as Android.Webkit.WebView;
         if (web != null)
-            text = System.Text.RegularExpressions.Regex.Replace(web.Daten ?? "", "<[^>]*>|\\s+", " ").Trim();
+            text = WebText(web.Daten ?? "");
         bool tippbar = v is EditText || v is CompoundButton || (v.HatKlick && !(v is AdapterView));
         if (tippbar || text.Length > 0)
             liste.Add(new Element { Nr = tippbar ? Nummer(liste) : 0, View = v, Text = text });
@@ -389,6 +392,16 @@ public static class PhoneHost
                 liste.Add(new Element { Nr = Nummer(liste), View = v, Text = lv.Adapter.Zeile(i), Eintrag = i });
         foreach (View k in v.kinder)
             Sammeln(k, liste);
+    }
+
+    // Der Text einer HTML-Seite, ein Absatz je Zeile
+    static string WebText(string html)
+    {
+        string t = System.Text.RegularExpressions.Regex.Replace(html, "<(style|script|head)[^>]*>.*?</\\1>", "", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        t = System.Text.RegularExpressions.Regex.Replace(t, "\\s+", " ");
+        t = System.Text.RegularExpressions.Regex.Replace(t, "<(br|/?p|/?h\\d|li|/?ul|/?ol|/?div|tr)\\b[^>]*>", "\n", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        t = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(t, "<[^>]*>", ""));
+        return System.Text.RegularExpressions.Regex.Replace(t, " *\n[\\s]*", "\n").Trim();
     }
 
     static int Nummer(List<Element> liste)
