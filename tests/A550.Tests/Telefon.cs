@@ -14,11 +14,16 @@ namespace A550.Tests
     {
         public readonly string Ordner;
         public readonly int Port = FreierPort();
+        public const string Adresse = "00:11:22:33:44:55";
+        public const string GespeicherteSonde = "<Bt_Sonde_Name>A550 Sonde</Bt_Sonde_Name><Bt_Sonde_Addresse>" + Adresse + "</Bt_Sonde_Addresse>";
         readonly bool neuerOrdner;
 
         // ordner: Datenordner eines frueheren Starts (dessen konfig.xml bleibt, nur der Port wird frei gewaehlt)
-        public Telefon(string konfig = "", string ordner = null)
+        public Telefon(string konfig = "", string ordner = null, int sondenPort = 0)
         {
+            PhoneHost.Geraete.Clear();
+            if (sondenPort > 0)
+                PhoneHost.Geraete.Add(new PhoneHost.Geraet { Name = "A550 Sonde", Adresse = Adresse, Port = sondenPort });
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             neuerOrdner = ordner == null;
             PhoneHost.DatenOrdner = Ordner = ordner ?? Path.Combine(Path.GetTempPath(), "a550test_" + Guid.NewGuid().ToString("N"));
@@ -30,7 +35,11 @@ namespace A550.Tests
             lock (PhoneHost.Meldungen) PhoneHost.Meldungen.Clear();
             lock (PhoneHost.Intents) PhoneHost.Intents.Clear();
             lock (PhoneHost.Fehler) PhoneHost.Fehler.Clear();
+            // ein neuer Prozess: die statischen Bildschirme des Apps fangen neu an
             S_Activity.konfig_A600 = null;
+            S_Activity.pause = false;
+            foreach (string feld in new[] { "z_messung", "z_diagramm" })
+                typeof(S_Activity).GetField(feld, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PhoneHost.Starten(typeof(S_Activity).Assembly);
             Ruhig();
         }
@@ -95,6 +104,15 @@ namespace A550.Tests
         {
             using (var http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
                 return http.GetStringAsync("http://127.0.0.1:" + Port + pfad).Result;
+        }
+
+        // wartet, bis der Bildschirm den Text zeigt
+        public string Warten(string text, int sekunden = 10)
+        {
+            for (int i = 0; i < sekunden * 10 && !Bildschirm.Contains(text); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Contains(text, Bildschirm);
+            return Bildschirm;
         }
 
         public string Konfig { get { return File.ReadAllText(Path.Combine(Ordner, "files", "konfig.xml")); } }

@@ -160,7 +160,7 @@ namespace A550
                     {
                         Log_mrw.copyStack[i + 1] = null;
                         butt_select[i].background_color_pressed = Color.Bisque;
-                        butt_select[i].buttAction = eButtAction.FACH;
+                        butt_select[i].buttAction = eButtAction.KEINE;
                     }
             }
         }
