@@ -168,7 +168,10 @@ public static class PhoneHost
             fertig.Wait();
         }
         if (fehler != null)
-            throw new TargetInvocationException(fehler);
+        {
+            lock (Fehler) Fehler.Add(fehler);
+            Melden("Fehler im App: " + fehler);
+        }
     }
 
     // Wartet, bis der UI-Thread nichts mehr zu tun hat

@@ -38,6 +38,7 @@ namespace A550.Tests
             // ein neuer Prozess: die statischen Bildschirme des Apps fangen neu an
             S_Activity.konfig_A600 = null;
             S_Activity.pause = false;
+            Array.Clear(Log_mrw.copyStack, 0, Log_mrw.copyStack.Length);
             foreach (string feld in new[] { "z_messung", "z_diagramm" })
                 typeof(S_Activity).GetField(feld, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PhoneHost.Starten(typeof(S_Activity).Assembly);

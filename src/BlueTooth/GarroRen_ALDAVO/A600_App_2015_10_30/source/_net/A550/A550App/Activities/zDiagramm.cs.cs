@@ -389,6 +389,7 @@ namespace A550
                         else
                             butt_save_copy.buttAction = eButtAction.SAVE;
                         butt_stop_weiter.buttAction = eButtAction.WEITER;
+                        Log_mrw.copyStack[0] = Log_mrw.wert;
                         break;
                     case eButtAction.WEITER:
                         S_Activity.pause = false;
