@@ -37,7 +37,7 @@ namespace A550.Tests
             lock (PhoneHost.Fehler) PhoneHost.Fehler.Clear();
             // ein neuer Prozess: die statischen Bildschirme des Apps fangen neu an
             S_Activity.konfig_A600 = null;
-            S_Activity.pause = false;
+            S_Activity.pause = Konfiguration.b_MailAnhang = false;
             Array.Clear(Log_mrw.copyStack, 0, Log_mrw.copyStack.Length);
             foreach (string feld in new[] { "z_messung", "z_diagramm" })
                 typeof(S_Activity).GetField(feld, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
