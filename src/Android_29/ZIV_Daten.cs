@@ -1084,7 +1084,7 @@ namespace A550
                         MeasValueType_Array_Add(doc, out_node, "CO_Norm_Exh", CO_Norm_Exh);
 
                         MeasValueType_Add(doc, out_node, "O2_Diff_Ring", O2_Diff_Ring);
-                        MeasValueType_Array_Add(doc, out_node, "O2_Diff_Ring", CO_Dil_Ring);
+                        MeasValueType_Array_Add(doc, out_node, "CO_Dil_Ring", CO_Dil_Ring);
                         MeasValueType_Array_Add(doc, out_node, "P_Ring", P_Ring);
                         MeasValueType_Add(doc, out_node, "T_Ring", T_Ring);
 

@@ -35,7 +35,7 @@ namespace BT
         SondeAbgeschaltet,
         OpenError,
         Error,
-        not_Connect
+        not_Connect = None
     }
 
  

@@ -11,7 +11,7 @@ namespace A550.Code.Zustand
     {
         internal ActivityFertl activityFertl;
 
-        public string http_addresse_port ="http://localhost:55000";
+        public string http_addresse_port { get { return "http://localhost:" + Konfiguration.web_PortNr; } }
 
         public event TextEmpfangEventHandler TextEmpfangEvent;
 
