@@ -39,6 +39,12 @@ namespace A550.Tests
             S_Activity.konfig_A600 = null;
             S_Activity.pause = Konfiguration.b_MailAnhang = false;
             Array.Clear(Log_mrw.copyStack, 0, Log_mrw.copyStack.Length);
+            Konfiguration.singleStart_wiederholen = false;
+            Konfiguration.s_Speicherort = "elnero/a550";
+            Konfiguration.s_MailAdresse_Messungen = string.Empty;
+            Konfiguration.einzelMessungsStatus = EinzelMessungsStatus.Keine;
+            Konfiguration.bT_Datentransfer = BT_Datentransfer.Keine;
+            typeof(S_Activity).GetField("BT_State", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, BT.SondeEvents.None);
             foreach (string feld in new[] { "z_messung", "z_diagramm" })
                 typeof(S_Activity).GetField(feld, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             PhoneHost.Starten(typeof(S_Activity).Assembly);
