@@ -38,7 +38,7 @@ namespace Android.App
         public string DataHost { get; set; }
     }
 
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
     public enum StartCommandResult { NotSticky = 2, Sticky = 1 }
     [Flags]
     public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
@@ -203,7 +203,7 @@ namespace Android.Content
     }
 
     [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, SingleTop = 0x20000000, ClearTop = 0x4000000 }
+    public enum ActivityFlags { NewTask = 0x10000000, SingleTop = 0x20000000 }
 
     public class Intent : Java.Lang.Object
     {

@@ -7,9 +7,9 @@ using Android.Graphics;
 namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
-    public enum WindowFeatures { IndeterminateProgress = 5, NoTitle = 1 }
+    public enum WindowFeatures { IndeterminateProgress = 5 }
     [Flags]
-    public enum SoftInput { StateHidden = 2, StateVisible = 4 }
+    public enum SoftInput { StateHidden = 2 }
     public enum SurfaceOrientation { Rotation0 = 0, Rotation90 = 1, Rotation180 = 2, Rotation270 = 3 }
 
     [Flags]
@@ -62,7 +62,7 @@ namespace Android.Views
         public int PaddingRight { get; private set; }
         public int PaddingBottom { get; private set; }
         public int ScrollY { get; private set; }
-        public int ScrollX { get; private set; }
+        int ScrollX;
         public bool DrawingCacheEnabled { get; set; }
         public Bitmap DrawingCache { get { return Bitmap.CreateBitmap(Math.Max(1, breite), Math.Max(1, hoehe), Bitmap.Config.Argb8888); } }
 
@@ -152,9 +152,6 @@ namespace Android.Views
         public ViewGroup(Context context, Android.Util.IAttributeSet attrs) : base(context) { }
         public ViewGroup(Context context, Android.Util.IAttributeSet attrs, int defStyle) : base(context) { }
 
-        public int ChildCount { get { return kinder.Count; } }
-        public View GetChildAt(int index) { return kinder[index]; }
-
         public void AddView(View child)
         {
             if (child.eltern != null) throw new InvalidOperationException("The specified child already has a parent.");
@@ -168,17 +165,6 @@ namespace Android.Views
             AddView(child);
         }
 
-        public void RemoveView(View child)
-        {
-            if (kinder.Remove(child)) child.eltern = null;
-        }
-
-        public void RemoveAllViews()
-        {
-            foreach (View k in kinder) k.eltern = null;
-            kinder.Clear();
-        }
-
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
@@ -189,11 +175,6 @@ namespace Android.Views
 
             public int Width { get; set; }
             public int Height { get; set; }
-        }
-
-        public class MarginLayoutParams : LayoutParams
-        {
-            public MarginLayoutParams(int width, int height) : base(width, height) { }
         }
     }
 

@@ -120,7 +120,7 @@ namespace Android.Widget
         public void SetGravity(GravityFlags gravity) { }
         public void SetHorizontalGravity(GravityFlags gravity) { }
 
-        public new class LayoutParams : ViewGroup.MarginLayoutParams
+        public new class LayoutParams : ViewGroup.LayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
             public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
@@ -153,7 +153,6 @@ namespace Android.Widget
 
         public int Count { get { return eintraege.Count; } }
         public void Add(T item) { eintraege.Add(item); }
-        public T GetItem(int position) { return eintraege[position]; }
         string IListAdapter.Zeile(int position) { return Convert.ToString(eintraege[position]); }
     }
 
@@ -166,20 +165,17 @@ namespace Android.Widget
         internal void EintragTippen(int position, string text)
         {
             var v = new TextView(Context) { Text = text };
-            if (ItemClick != null) ItemClick(this, new ItemClickEventArgs(this, v, position, position));
+            if (ItemClick != null) ItemClick(this, new ItemClickEventArgs(v));
         }
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            public ItemClickEventArgs(View view)
             {
-                Parent = parent; View = view; Position = position; Id = id;
+                View = view;
             }
 
-            public AdapterView Parent { get; private set; }
             public View View { get; private set; }
-            public int Position { get; private set; }
-            public long Id { get; private set; }
         }
     }
 
