@@ -80,6 +80,17 @@ namespace A550.Tests
         }
 
         [Fact]
+        public void J4_gespeicherte_Sonde_antwortet_nicht_Liste_erscheint()
+        {
+            using (var t = new Telefon(Telefon.GespeicherteSonde, sondenPort: Telefon.FreierPort()))
+            {
+                t.Tippen("VERBINDEN");
+                t.Warten("A550 Sonde / " + Telefon.Adresse);
+                Assert.Contains("Sonde auswählen", t.Bildschirm);
+            }
+        }
+
+        [Fact]
         public void J6_J7_Trennen_Sondenverlust_Hintergrund()
         {
             using (var t = Verbunden())
