@@ -29,7 +29,6 @@ namespace A550
             SetContentView(web_view);
             
             web_view.LoadUrl("http://www.devicemaker.example");
-            Finish();
         }
         //=========================================================================================
         protected override void OnDestroy()

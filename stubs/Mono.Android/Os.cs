@@ -32,7 +32,6 @@ namespace Android.Net
         Uri(string s) { uri = new System.Uri(s); }
 
         public static Uri FromFile(Java.IO.File file) { return new Uri(new System.Uri(file.AbsolutePath).AbsoluteUri); }
-        public static Uri Parse(string uriString) { return new Uri(uriString); }
 
         public string Scheme { get { return uri.Scheme; } }
         public string Path { get { return System.Uri.UnescapeDataString(uri.AbsolutePath); } }

@@ -385,7 +385,7 @@ public static class PhoneHost
         string text = string.Join(" ", v.gezeichnet);
         var web = v as Android.Webkit.WebView;
         if (web != null)
-            text = WebText(web.Daten ?? "");
+            text = web.Url ?? WebText(web.Daten ?? "");
         bool tippbar = v is EditText || v is CompoundButton || (v.HatKlick && !(v is AdapterView));
         if (tippbar || text.Length > 0)
             liste.Add(new Element { Nr = tippbar ? Nummer(liste) : 0, View = v, Text = text });

@@ -202,16 +202,10 @@ namespace Android.Webkit
     {
         public WebView(Context context) : base(context) { }
 
+        public string Url { get; private set; }
         public string Daten { get; private set; }
 
-        // Ohne WebViewClient gibt Android eine Adresse an den Browser weiter
-        public void LoadUrl(string url)
-        {
-            var i = new Intent(Intent.ActionView);
-            i.Data = Android.Net.Uri.Parse(url);
-            PhoneHost.Starten(i, null, -1);
-        }
-
-        public void LoadData(string data, string mimeType, string encoding) { Daten = data; }
+        public void LoadUrl(string url) { Url = url; Daten = null; }
+        public void LoadData(string data, string mimeType, string encoding) { Daten = data; Url = null; }
     }
 }

@@ -73,9 +73,9 @@ namespace A550.Tests
                 Assert.Equal(new[] { "info@vendor.example" }, (string[])mail.Extras[Intent.ExtraEmail]);
 
                 t.Tippen("WEBSEITE");
-                Intent web = PhoneHost.Intents.Last();
-                Assert.Equal(Intent.ActionView, web.Action);
-                Assert.StartsWith("http://www.devicemaker.example", web.Data.ToString());
+                Assert.Contains("=== Activity_WEB", t.Bildschirm);
+                Assert.Contains("http://www.devicemaker.example", t.Bildschirm);
+                t.Zurueck();
                 Assert.Contains("KONTAKT", t.Bildschirm);
                 t.Zurueck();
                 Assert.Contains("KURZANLEITUNG", t.Bildschirm);
