@@ -301,7 +301,7 @@ namespace Probe
             }
             try { handler?.Invoke(key); } catch (Exception e) { Write("RequestReceived handler threw: " + e.Message); }
 
-            if (req.Status == 'G' && (req.Channel == 1 || req.Channel == 2) && req.Text.Length == 0)
+            if (req.Status == 'G' && req.Channel == 1 && req.Text.Length == 0)
                 AnswerOnline(c, key);
             else if (req.Status == 'G' && req.Channel == 6 && req.Text == "5")
                 AnswerInfo(c, key);
