@@ -86,7 +86,6 @@ namespace Android.Bluetooth
 
         internal BluetoothSocket(PhoneHost.Geraet geraet) { this.geraet = geraet; }
 
-        public bool IsConnected { get { return tcp != null && tcp.Connected; } }
         public Stream InputStream { get { return tcp.GetStream(); } }
         public Stream OutputStream { get { return tcp.GetStream(); } }
 

@@ -52,7 +52,6 @@ public static class PhoneHost
     public static bool ImHintergrund { get; private set; }
     public static bool Beendet { get; private set; }
     public static Activity Oben { get { return stapel.Count == 0 ? null : stapel[stapel.Count - 1]; } }
-    public static Activity[] Stapel { get { return Ausfuehren(() => stapel.ToArray()); } }
 
     public static string Ordner(string name)
     {

@@ -287,6 +287,7 @@ namespace Probe
             if (!SingleOverridden.Contains(31))
                 header.AddRange(OnlineHeader.Where(l => l.Channel == 31));
             header.AddRange(SingleHeader);
+            if (!SingleOverridden.Contains(21)) header.Add(new ZivLine(21, 'G', "")); // 21: new customer record, opens 24-39
 
             var b = new List<ZivLine> { Start("6") };
             b.AddRange(header.OrderBy(l => l.Channel)); // stable: keeps file order within a channel

@@ -74,6 +74,13 @@ namespace A550.Tests
                 t.Warten("SONDE VERBUNDEN");
                 Assert.Contains("<Instrument xmlns=\"urn:ZIV-schema\"", t.Get("/i"));
                 Assert.Contains("<SerialNumber>550-01234</SerialNumber>", t.Get("/i"));
+
+                // ein zweiter Start meldet seinen eigenen Brennstoff
+                Post(t, "FUEL_WOOD");
+                Assert.True(sonde.WaitForRequest("9G13", TimeSpan.FromSeconds(5)));
+                o = Ergebnis(t);
+                Assert.Contains("<Fuel FuelId=\"FUEL_WOOD\"", o);
+                Assert.Contains("<SolidMeasurement>", o);
             }
         }
 
@@ -85,6 +92,31 @@ namespace A550.Tests
                 Post(t, "FUEL_UNBEKANNT");
                 Assert.True(sonde.WaitForRequest("9G0", TimeSpan.FromSeconds(10)));
                 Assert.Contains("TransmissionId=\"T-1\"", Ergebnis(t));
+
+                // spaeter von Hand VERBINDEN: nur Geraeteinformationen, keine weitere Einzelmessung
+                t.Warten("SONDE VERBUNDEN");
+                t.Tippen("<back>");
+                sonde.ClearRequests();
+                t.Tippen("VERBINDEN");
+                t.Warten("550-01234");
+                Assert.DoesNotContain(sonde.Requests, r => r.StartsWith("9G"));
+            }
+        }
+
+        const string Vordergrund = "<Betriebsmod_bei_externem_Aufruf>YES</Betriebsmod_bei_externem_Aufruf>";
+
+        [Fact]
+        public void J15_Vordergrund_App_vorne_POST_zeigt_Messung_und_STOP_bietet_SENDEN()
+        {
+            using (var t = new Telefon(Telefon.GespeicherteSonde + Vordergrund, sondenPort: sonde.Port))
+            {
+                t.Tippen("VERBINDEN");
+                t.Warten("550-01234");
+                Post(t, "FUEL_NAT_GAS");
+                t.Warten("STOP");
+                t.Tippen("STOP");
+                t.Tippen("SENDEN");
+                Assert.Contains("TransmissionId=\"T-1\"", t.Get("/o"));
             }
         }
 
@@ -120,7 +152,7 @@ namespace A550.Tests
         [Fact]
         public void J19_Vordergrund_Faecher_SENDEN_gibt_Mehrpunktergebnis_zurueck()
         {
-            using (var t = new Telefon(Telefon.GespeicherteSonde + "<Betriebsmod_bei_externem_Aufruf>YES</Betriebsmod_bei_externem_Aufruf>", sondenPort: sonde.Port))
+            using (var t = new Telefon(Telefon.GespeicherteSonde + Vordergrund, sondenPort: sonde.Port))
             {
                 string ziv = Auftrag(t);
                 t.Warten("O 2 : 3.2 %");
@@ -137,6 +169,14 @@ namespace A550.Tests
                 Assert.Contains("<O2 Unit=\"UNIT_VOL_PERCENT\">3.2</O2>", datei);
                 string o = t.Get("/o");
                 Assert.Contains("<BurnerStage>2</BurnerStage>", o);
+
+                // ein zweiter Auftrag, verbunden und im Hintergrund: wieder STOP und SENDEN
+                File.Delete(ziv);
+                Auftrag(t);
+                t.Warten("STOP");
+                t.Tippen("STOP");
+                t.Tippen("SENDEN");
+                Assert.Contains("TransmissionId=\"T-1\"", File.ReadAllText(ziv));
             }
         }
     }

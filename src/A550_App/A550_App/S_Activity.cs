@@ -692,6 +692,7 @@ namespace A550
             }
             else if (Konfiguration.singleStart_wiederholen && !Konfiguration.externAufruf_in_Vordergrund)
             {
+                Konfiguration.singleStart_wiederholen = false;
 				Konfiguration.bT_Datentransfer = BT_Datentransfer.Einzellmessung;
 
 				if (isFinish)

@@ -432,7 +432,7 @@ namespace A550
             else
             {
                 s_activity.bringToFront();
-                s_activity.setZustand(Zustand.MESSUNG, false);
+                s_activity.setZustand(Zustand.MESSUNG, s_activity.isForne);
                 Konfiguration.bT_Datentransfer = BT_Datentransfer.OnlineMessung;
             }
         }
