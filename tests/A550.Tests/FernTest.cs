@@ -18,7 +18,7 @@ namespace A550.Tests
         public FernTest()
         {
             // die Sonde braucht 2 s fuer die Einzelmessung
-            File.WriteAllText(werte, File.ReadAllText(Sonde.SampleValuesFile).Replace("[single]", "[single]\ndelay = 2"));
+            File.WriteAllText(werte, File.ReadAllText(Sonde.SampleValuesFile).Replace("delay = 0", "delay = 2"));
             sonde = new Sonde(0, werte) { Log = null };
             sonde.Start();
         }
