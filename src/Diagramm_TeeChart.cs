@@ -153,7 +153,7 @@ namespace A550
             System.DateTime startTime;
             int i, k, sec;
             startTime = Log_mrw.wert.measTime;
-            sec = System.DateTime.Now.Second - startTime.Second;
+            sec = (int)(System.DateTime.Now - startTime).TotalSeconds;
             if (sec > 6)
                 sec = 6;
             for(k=0;k<sec;k++)

@@ -55,7 +55,7 @@ namespace A550
         {
             int length = buttActionArray.Length;
             LinearLayout LL = new LinearLayout(context);
-            LinearLayout[] LL_spalte = new LinearLayout[2];
+            LL_spalte = new LinearLayout[length - 1];
 
             LL.Orientation = Orientation.Horizontal;
             LL.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, 1); 

@@ -261,7 +261,7 @@ namespace A550
         layout_eingabe.Orientation = Orientation.Horizontal;
         layout_eingabe.SetPadding((int) (h), (int) (h / 2.0f), 0, (int) (h / 2.0f));
         layout_eingabe.SetGravity(GravityFlags.Center);
-        layout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
+        layout_eingabe.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
         
         webPortNr = new EditText(context);
         webPortNr.Text = portNr.ToString();
@@ -339,8 +339,8 @@ namespace A550
         int p = webPortNr.SelectionStart;
         if (webPortNr.Text.Length > 5)
         {
-          if (p < webPortNr.Text.Length)
-            webPortNr.Text = webPortNr.Text.Remove(p, 1);     // zusätzliches Zeichen löschen
+          if (p > 0)
+            webPortNr.Text = webPortNr.Text.Remove(--p, 1);     // zusätzliches (eben getipptes) Zeichen löschen
           if (p >= 5 )
             p = 0;
           webPortNr.SetSelection(p);
@@ -472,7 +472,7 @@ namespace A550
         layout_eingabe.Orientation = Orientation.Vertical;
         layout_eingabe.SetPadding(pa, pa, pa, pa);
         layout_eingabe.SetGravity(GravityFlags.Center);
-        layout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
+        layout_eingabe.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
 
         saveOrdner = new EditText(context);
         saveOrdner.InputType = InputTypes.ClassText;
@@ -648,7 +648,7 @@ namespace A550
         layout_eingabe.Orientation = Orientation.Vertical;
         layout_eingabe.SetPadding(pa, pa, pa, pa);
         layout_eingabe.SetGravity(GravityFlags.Center);
-        layout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
+        layout_eingabe.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
         
         text_oben = new TextView(context);
         text_oben.SetTypeface(Fonts.OpenSans_Bold, TypefaceStyle.Normal);
@@ -657,7 +657,7 @@ namespace A550
         layout_eingabe.AddView(text_oben);
         
         mailAddresse = new EditText(context);
-        mailAddresse.InputType = InputTypes.TextVariationEmailAddress;
+        mailAddresse.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
         mailAddresse.SetTypeface(Fonts.OpenSans_Bold, TypefaceStyle.Normal);
         mailAddresse.SetTextSize(ComplexUnitType.Px, h);
         mailAddresse.Text = s_mail_Addresse;
@@ -838,7 +838,7 @@ namespace A550
         layout_eingabe.Orientation = Orientation.Vertical;
         layout_eingabe.SetPadding(pa, pa, pa, pa);
         layout_eingabe.SetGravity(GravityFlags.Center);
-        layout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
+        layout_eingabe.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.WrapContent);
         
         kopfZeilen = new EditText[6];
         if (ActivityEingabe.s_Kopfzeilen == null)

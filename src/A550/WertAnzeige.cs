@@ -807,12 +807,13 @@ namespace A550
                     paint.einheit.TextSize = paint.name.TextSize * 0.5f;
                     f1 = paint.einheit.MeasureText(einheit_1);
                     canvas.DrawText(einheit_1, x_einheit - f1 / 2, y_mitte - 2, paint.einheit);
+                    float f_zaehler = f1;   // der Exponent steht rechts oben am Zaehler
                     f2 = paint.einheit.MeasureText(einheit_3);
                     canvas.DrawText(einheit_3, x_einheit - f2 / 2, y_name + (paint.einheit.TextSize * 0.1f), paint.einheit);
                     if (f1 < f2) f1 = f2;
                     canvas.DrawLine(x_einheit - f1 / 2, y_mitte, x_einheit + f1 / 2, y_mitte, paint.einheit);
                     paint.einheit.TextSize = paint.name.TextSize * 0.33f;
-                    canvas.DrawText(einheit_2, x_einheit + f2 / 2, y_mitte + (paint.einheit.TextSize * 0.25f), paint.einheit);
+                    canvas.DrawText(einheit_2, x_einheit + f_zaehler / 2, y_mitte - 2 - (paint.einheit.TextSize * 0.6f), paint.einheit);
                     break;
 
                 case text_art.bruxhe_mit_index_unten:

@@ -210,11 +210,13 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
         public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraStream = "android.intent.extra.STREAM";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
 
         public readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
 
@@ -234,6 +236,13 @@ namespace Android.Content
         public Intent PutExtra(string name, string[] value) { Extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { Extras[name] = value; return this; }
         public Intent PutParcelableArrayListExtra(string name, IList<Android.OS.IParcelable> value) { Extras[name] = value; return this; }
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            var chooser = new Intent(ActionChooser);
+            chooser.Extras[ExtraIntent] = target;
+            return chooser;
+        }
+
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
@@ -257,6 +266,11 @@ namespace Android.Content
             object o;
             return Extras.TryGetValue(name, out o) ? o as string[] : null;
         }
+    }
+
+    public class ActivityNotFoundException : Exception
+    {
+        public ActivityNotFoundException(string message) : base(message) { }
     }
 
     public class IntentFilter : Java.Lang.Object

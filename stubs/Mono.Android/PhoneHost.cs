@@ -35,6 +35,7 @@ public static class PhoneHost
     public static int DisplayBreite = 1080;
     public static int DisplayHoehe = 1920;
     public static readonly List<Geraet> Geraete = new List<Geraet>();
+    public static bool MailApp = true;          // false: keine App auf dem Telefon nimmt E-Mails an
     public static Assembly AppAssembly;
     public static Application App;
 
@@ -190,6 +191,18 @@ public static class PhoneHost
 
     internal static void Starten(Intent intent, Activity aufrufer, int requestCode)
     {
+        if (intent.Action == Intent.ActionChooser)
+        {
+            // die Auswahl des Systems: gibt den Intent an die gewaehlte App oder meldet, dass keine ihn annimmt
+            intent = (Intent)intent.Extras[Intent.ExtraIntent];
+            if (!AppFuer(intent))
+            {
+                Melden("Auswahl: Keine App kann diese Aktion ausführen");
+                return;
+            }
+        }
+        if (intent.Komponente == null && !AppFuer(intent))
+            throw new ActivityNotFoundException("No Activity found to handle Intent { " + Beschreiben(intent) + " }");
         AufUiThreadSpaeter(() =>
         {
             if (intent.Komponente == null)
@@ -220,6 +233,11 @@ public static class PhoneHost
             if (!neu.finishing)
                 neu.Fortsetzen();
         });
+    }
+
+    static bool AppFuer(Intent intent)
+    {
+        return MailApp || (intent.Action != Intent.ActionSend && intent.Action != Intent.ActionSendMultiple);
     }
 
     internal static void Beenden(Activity a)
@@ -443,11 +461,14 @@ public static class PhoneHost
         Element e = Suchen(nr);
         var et = e.View as EditText;
         if (et == null) throw new ArgumentException("Element " + nr + " ist kein Eingabefeld");
+        if (((int)et.InputType & 0x0F) == 0)
+            throw new ArgumentException("Feld " + nr + " zeigt keine Tastatur (InputType ohne Klasse)");
         Ausfuehren(() =>
         {
+            // getippt: der Cursor steht hinter dem Getippten, schon wenn das App die Aenderung sieht
             et.RequestFocus();
-            et.Text = text;
             et.SetSelection(text.Length);
+            et.Text = text;
         });
     }
 }

@@ -55,7 +55,7 @@ namespace Android.Widget
     {
         public EditText(Context context) : base(context) { }
 
-        public Android.Text.InputTypes InputType { get; set; }
+        public Android.Text.InputTypes InputType { get; set; } = Android.Text.InputTypes.ClassText;
         public int SelectionStart { get; private set; }
         public void SetSelection(int index) { SelectionStart = index; }
 

@@ -9,7 +9,7 @@ static class Program
 {
     const string Hilfe =
         "Befehle: screen | tap N | hold N | type N TEXT | back | app | open DATEI | wait SEKUNDEN | quit\n" +
-        "Optionen: --daten ORDNER  --display BREITExHOEHE  --geraet NAME,ADRESSE,PORT[,neu] (mehrfach)";
+        "Optionen: --daten ORDNER  --display BREITExHOEHE  --geraet NAME,ADRESSE,PORT[,neu] (mehrfach)  --ohne-mail-app";
 
     static int Main(string[] args)
     {
@@ -35,6 +35,9 @@ static class Program
                     string[] g = wert.Split(',');
                     PhoneHost.Geraete.Add(new PhoneHost.Geraet { Name = g[0], Adresse = g[1], Port = int.Parse(g[2]), Gekoppelt = g.Length < 4 || g[3] != "neu" });
                     i++;
+                    break;
+                case "--ohne-mail-app":
+                    PhoneHost.MailApp = false;
                     break;
                 default:
                     Console.WriteLine(Hilfe);

@@ -154,11 +154,19 @@ namespace A550.Tests
         [Fact]
         public void J10_J11_Grafik_Kurven_und_Messwert_waehlen()
         {
+            File.Delete(werte);     // die Sonde antwortet erst, wenn die Datei wieder da ist
             using (var t = Verbunden())
             {
+                // Grafik und Messwert waehlen, bevor ein Messwert da ist
                 t.Tippen("MESSEN");
-                t.Warten("O 2 : 3.2 %");
                 t.Tippen("GRAFIK");
+                t.Warten("Diagramm: 0 Punkte");
+                PhoneHost.Tippen(3);
+                t.Tippen("KEIN MESSWERT");
+                File.Copy(Sonde.SampleValuesFile, werte);
+                t.Warten("zuletzt -; 145,3; 3,2; 9,9");
+                PhoneHost.Tippen(3);
+                t.Tippen("T L ");
                 int punkte = Punkte(t.Warten("zuletzt 21,3; 145,3; 3,2; 9,9"));
                 Thread.Sleep(2500);
                 Assert.True(Punkte(t.Bildschirm) > punkte);

@@ -92,6 +92,11 @@ namespace A550.Tests
                 var anhang = ((System.Collections.IEnumerable)mail.Extras[Intent.ExtraStream]).Cast<object>().Select(u => u.ToString()).ToArray();
                 Assert.Equal(2, anhang.Length);
                 Assert.Contains(anhang, u => u.EndsWith(".pdf"));
+
+                PhoneHost.MailApp = false;
+                System.Threading.Thread.Sleep(200);
+                t.Tippen("SAVE");
+                Assert.Contains("Auswahl: Keine App kann diese Aktion ausführen", PhoneHost.Meldungen);
             }
         }
     }

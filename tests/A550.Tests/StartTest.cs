@@ -72,6 +72,11 @@ namespace A550.Tests
                 Assert.Equal("message/rfc822", mail.Type);
                 Assert.Equal(new[] { "info@vendor.example" }, (string[])mail.Extras[Intent.ExtraEmail]);
 
+                // ohne Mail-App meldet die Auswahl das, und das App laeuft weiter
+                PhoneHost.MailApp = false;
+                t.Tippen("E-MAIL");
+                Assert.Contains("Auswahl: Keine App kann diese Aktion ausführen", PhoneHost.Meldungen);
+
                 t.Tippen("WEBSEITE");
                 Assert.Contains("=== Activity_WEB", t.Bildschirm);
                 Assert.Contains("http://www.devicemaker.example", t.Bildschirm);

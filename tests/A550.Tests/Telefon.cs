@@ -19,7 +19,8 @@ namespace A550.Tests
         readonly bool neuerOrdner;
 
         // ordner: Datenordner eines frueheren Starts (dessen konfig.xml bleibt, nur der Port wird frei gewaehlt)
-        public Telefon(string konfig = "", string ordner = null, int sondenPort = 0)
+        // neuerProzess = false: das App startet wieder im Prozess des frueheren Starts (dessen statischer Zustand bleibt)
+        public Telefon(string konfig = "", string ordner = null, int sondenPort = 0, bool neuerProzess = true)
         {
             PhoneHost.Geraete.Clear();
             if (sondenPort > 0)
@@ -35,7 +36,18 @@ namespace A550.Tests
             lock (PhoneHost.Meldungen) PhoneHost.Meldungen.Clear();
             lock (PhoneHost.Intents) PhoneHost.Intents.Clear();
             lock (PhoneHost.Fehler) PhoneHost.Fehler.Clear();
-            // ein neuer Prozess: die statischen Bildschirme des Apps fangen neu an
+            PhoneHost.MailApp = true;
+            if (neuerProzess)
+                NeuerProzess();
+            else
+                Port = Konfiguration.web_PortNr;    // der Prozess liest konfig.xml nicht noch einmal
+            PhoneHost.Starten(typeof(S_Activity).Assembly);
+            Ruhig();
+        }
+
+        // ein neuer Prozess: die statischen Bildschirme und Messwerte des Apps fangen neu an
+        static void NeuerProzess()
+        {
             S_Activity.konfig_A600 = null;
             S_Activity.pause = Konfiguration.b_MailAnhang = false;
             Array.Clear(Log_mrw.copyStack, 0, Log_mrw.copyStack.Length);
@@ -47,8 +59,8 @@ namespace A550.Tests
             typeof(S_Activity).GetField("BT_State", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, BT.SondeEvents.None);
             foreach (string feld in new[] { "z_messung", "z_diagramm" })
                 typeof(S_Activity).GetField(feld, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-            PhoneHost.Starten(typeof(S_Activity).Assembly);
-            Ruhig();
+            typeof(Log_mrw).GetField("letztesWert", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new OnlineWerte());
+            Log_mrw.werte.Clear();
         }
 
         // ein freier Port, ab 'ab' (0: vom System gewaehlt)

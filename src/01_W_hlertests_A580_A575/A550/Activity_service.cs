@@ -190,7 +190,7 @@ namespace A550
 						email.PutExtra(Android.Content.Intent.ExtraText, "");
 						email.SetType("message/rfc822");
 
-						this.StartActivity(email);
+						this.StartActivity(Intent.CreateChooser(email, "E-Mail"));
 
 						break;
 				}

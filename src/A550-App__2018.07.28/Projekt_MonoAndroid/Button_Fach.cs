@@ -45,6 +45,7 @@ namespace A550
 			background_color_pressed = Color.Argb(0, 0, 0, 0);
 			textColor = Color.Rgb(255, 255, 255);
 			textHeight = Single.NaN;
+			setButtAction(buttAct);
 			}
 	
 		private void setButtAction(eButtAction buttAct)	// Methode setzt Parameter und von buttAction ab
@@ -78,6 +79,7 @@ namespace A550
 				setPlatzierung(w, h, this.Text);
 			else
 				textHeight = Single.NaN;
+			OnSizeChangedEvent();
 		}
 
 		internal BitmapDrawable get_button_bild(eButtAction buttAct)

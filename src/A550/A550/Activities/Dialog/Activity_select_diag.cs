@@ -119,7 +119,7 @@ namespace A550
             if (spalte == 0)
                 spalte = 1;
 
-            WA_count_visible = (Log_mrw.wert.mrw.Length + 1) / 2;
+            WA_count_visible = (Log_mrw.wert == null || Log_mrw.wert.mrw == null) ? 0 : (Log_mrw.wert.mrw.Length + 1) / 2;
             WA = new WertAnzeige[24];
             for (i = 0; i < WA.Length; i++)
             {

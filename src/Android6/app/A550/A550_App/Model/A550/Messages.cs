@@ -210,7 +210,7 @@ namespace A550
                 intent.PutParcelableArrayListExtra(Android.Content.Intent.ExtraStream, uris);
                 intent.PutExtra(Android.Content.Intent.ExtraText, textMan.GetString("str_Mail_Extratext"));
                 intent.SetType("message/rfc822");
-                context.StartActivity(intent);
+                context.StartActivity(Android.Content.Intent.CreateChooser(intent, "E-Mail"));
             }
             else
                 Android.Widget.Toast.MakeText(Android.App.Application.Context, textMan.GetString("str_Toast_DatenWurdenGespeichert"), Android.Widget.ToastLength.Long).Show();

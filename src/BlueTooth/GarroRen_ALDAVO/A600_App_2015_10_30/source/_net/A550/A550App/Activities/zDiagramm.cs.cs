@@ -522,7 +522,7 @@ namespace A550
             for (i = 0; i < 4; i++)
            {
                index = indexArray[i];
-               if (index < Log_mrw.werte[0].mrw.Length)
+               if (wert_diag > 0 && index < Log_mrw.werte[0].mrw.Length)
                     {
                          for (j = wert_diag - 1, wert_log = Log_mrw.werte.Count - 1;
                                          j >= 0; j--, wert_log--)
