@@ -244,7 +244,7 @@ namespace A550
             public const String CO_Dil_Exh = "CO_Dil_Exh";
             public const String CO_Norm_Exh = "CO_Norm_Exh";
             public const String O2_Diff_Ring = "O2_Diff_Ring";
-            public const String CO_Dil_Ring = "O2_Diff_Ring";
+            public const String CO_Dil_Ring = "CO_Dil_Ring";
             public const String P_Ring = "P_Ring";
             public const String T_Ring = "T_Ring";
             public const String Soot_1 = "Soot_1";
@@ -480,6 +480,7 @@ namespace A550
                 case FuelIdType.FUEL_HEAVY_OIL: return "FUEL_HEAVY_OIL";
                 case FuelIdType.FUEL_BROWN_COAL: return "FUEL_BROWN_COAL";
                 case FuelIdType.FUEL_HARD_COAL: return "FUEL_HARD_COAL";
+                case FuelIdType.FUEL_LPG: return "FUEL_LPG";
                 case FuelIdType.FUEL_PELLETS: return "FUEL_PELLETS";
                 case FuelIdType.FUEL_RAPE_OIL: return "FUEL_RAPE_OIL";
                 case FuelIdType.FUEL_LEAN_COAL: return "FUEL_LEAN_COAL";
@@ -513,6 +514,7 @@ namespace A550
                 case "FUEL_HEAVY_OIL": return FuelIdType.FUEL_HEAVY_OIL;
                 case "FUEL_BROWN_COAL": return FuelIdType.FUEL_BROWN_COAL;
                 case "FUEL_HARD_COAL": return FuelIdType.FUEL_HARD_COAL;
+                case "FUEL_LPG": return FuelIdType.FUEL_LPG;
                 case "FUEL_PELLETS": return FuelIdType.FUEL_PELLETS;
                 case "FUEL_RAPE_OIL": return FuelIdType.FUEL_RAPE_OIL;
                 case "FUEL_LEAN_COAL": return FuelIdType.FUEL_LEAN_COAL;

@@ -20,7 +20,7 @@ namespace A550
         internal static XmlElement float_to_Element(XmlElement elem, float wert)
         {
             if (Single.IsNaN(wert)) return null; // wert nicht definiert
-            elem.InnerText = wert.ToString();
+            elem.InnerText = wert.ToString(System.Globalization.CultureInfo.InvariantCulture);
             return elem;
         }
 
@@ -31,7 +31,7 @@ namespace A550
             {
                 try
                 {
-                    val = (float)Convert.ToDouble(text);
+                    val = (float)Convert.ToDouble(text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception) { }
             }
@@ -41,7 +41,7 @@ namespace A550
         internal static XmlElement double_to_Element(XmlElement elem, double wert)
         {
             if (Double.IsNaN(wert)) return null; // wert nicht definiert
-            elem.InnerText = wert.ToString();
+            elem.InnerText = wert.ToString(System.Globalization.CultureInfo.InvariantCulture);
             return elem;
         }
 
@@ -52,7 +52,7 @@ namespace A550
             {
                 try
                 {
-                    val = Convert.ToDouble(text);
+                    val = Convert.ToDouble(text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception) { }
             }

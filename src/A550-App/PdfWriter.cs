@@ -172,7 +172,7 @@ namespace A550
                         sdCardPath = System.IO.Path.Combine(extPath2.AbsolutePath, list[i]);
                 }
             }
-            if (String.IsNullOrEmpty(sdCardPath) && extPath != null)
+            if (String.IsNullOrEmpty(sdCardPath) && list2 != null)
             {
                 for (int i = 0; (i < list2.Length) && String.IsNullOrEmpty(sdCardPath); i++)
                 {
@@ -682,7 +682,7 @@ namespace A550
                 PdfQrBarcode qrCode = new PdfQrBarcode();
                 qrCode.CharacterSet = PdfQrBarcodeCharacterSet.Utf8;
                 qrCode.ErrorCorrectionLevel = PdfQrBarcodeErrorCorrectionLevel.Q;
-                qrCode.Data = text_QR;
+                qrCode.Data = text.ToString();
                 qrCode.XDimension *= 2;
                 qrCode.YDimension *= 2;
                 doc.Pages[0].Graphics.DrawBarcode(qrCode, 700, 0);

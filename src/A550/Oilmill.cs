@@ -685,13 +685,13 @@ namespace A550
             switch (landKennung_private)
             {
                 case LandKennung.EN:
-                    resName = "PC_A600.Properties.Resource_en";
+                    resName = "A550.Properties.Resource_en";
                     break;
                 case LandKennung.IT:
-                    resName = "PC_A600.Properties.Resource_it";
+                    resName = "A550.Properties.Resource_it";
                     break;
                 case LandKennung.NL:
-                    resName = "PC_A600.Properties.Resource_nl";
+                    resName = "A550.Properties.Resource_nl";
                     break;
                 default:
                     resName = str_DE;
@@ -703,6 +703,7 @@ namespace A550
 
         private void setResMan_DE()
         {
+            resMan_DE = new System.Resources.ResourceManager("A550.Properties.Resource_DE", this.GetType().Assembly);
         }
 
         public string GetString(string Text)
@@ -736,7 +737,7 @@ namespace A550
             {
                 try
                 {
-                    obj = resMan_DE.GetObject(Text);
+                    ret = resMan_DE.GetStream(Text);
                 }
                 catch (Exception e)
                 {

@@ -751,7 +751,7 @@ namespace A550
                             case e_MRWert.COv: 
                                 MeasValueType item_dil = new MeasValueType(mrw[i].wert, ziv_unit);
                                 if (item_dil != null) setEmissionsWert(ref CO_Dil, item_dil); break;
-                            case e_MRWert.COV: goto case e_MRWert.COv;
+                            case e_MRWert.COV: break;
                             case e_MRWert.Effc: break;
                             case e_MRWert.Eta: Efficiency = new MeasValueType(mrw[i].wert, ziv_unit); break;
                             case e_MRWert.GI: break;
@@ -1057,7 +1057,7 @@ namespace A550
 
                         MeasValueType_Add(doc, out_node, "CO2", CO2);
                         MeasValueType_Array_Add(doc, out_node, "CO_Dil", CO_Dil);
-                        MeasValueType_Array_Add(doc, out_node, "CO_Norm", CO_Norm);
+                        MeasValueType_Array_Add(doc, out_node, "CO_Norm", new MeasValueType[] { CO_Norm[0], CO_Norm[1] });
                         MeasValueType_Add(doc, out_node, "CO_Norm_Mgkwh", CO_Norm[2]);
 
                         MeasValueType_Array_Add(doc, out_node, "NO_Dil", NO_Dil);
@@ -1564,7 +1564,7 @@ namespace A550
                     case "<V_gas>": ret = get_string_messwert(GasSpeed); break;
                     case "<Svent>": ret = get_string_messwert(ExhaustCrossArea); break;
                     case "<Ssurf>": ret = get_string_messwert(TotalArea); break;
-                    case "<Traum>": ret = "---"; break;
+                    case "<Traum>": ret = get_string_messwert(T_Room); break;
                     case "<Tdiff>": ret = get_string_messwert(Delta_T_Avg); break;
                     case "<Psurf>": ret = get_string_messwert(TotalHeatFlow); break;
                 }
@@ -1941,7 +1941,7 @@ namespace A550
 
         static void add_Attribute_to_Element(XmlDocument doc, XmlElement elem, string attributName, string attributText)
         {
-            if (string.IsNullOrEmpty(attributName) && string.IsNullOrEmpty(attributText)) return;
+            if (string.IsNullOrEmpty(attributName) || string.IsNullOrEmpty(attributText)) return;
             XmlAttribute attribut = doc.CreateAttribute(attributName);
             attribut.Value = attributText;
             elem.SetAttributeNode(attribut);

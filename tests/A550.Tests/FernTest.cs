@@ -81,6 +81,10 @@ namespace A550.Tests
                 o = Ergebnis(t);
                 Assert.Contains("<Fuel FuelId=\"FUEL_WOOD\"", o);
                 Assert.Contains("<SolidMeasurement>", o);
+
+                Post(t, "FUEL_LPG");
+                Assert.True(sonde.WaitForRequest("9G10", TimeSpan.FromSeconds(5)));
+                Assert.Contains("<Fuel FuelId=\"FUEL_LPG\"", Ergebnis(t));
             }
         }
 
@@ -152,6 +156,8 @@ namespace A550.Tests
         [Fact]
         public void J19_Vordergrund_Faecher_SENDEN_gibt_Mehrpunktergebnis_zurueck()
         {
+            // die Sonde meldet auch CO bezogen auf CO2max: das ist kein verduenntes CO
+            File.WriteAllText(werte, File.ReadAllText(werte).Replace("69 M 004 12        # COv CO ref. O2, ppm", "69 M 004 12\n72 M 004 30"));
             using (var t = new Telefon(Telefon.GespeicherteSonde + Vordergrund, sondenPort: sonde.Port))
             {
                 string ziv = Auftrag(t);
@@ -167,6 +173,7 @@ namespace A550.Tests
                 Assert.Contains("TransmissionId=\"T-1\"", datei);
                 Assert.Contains("<BurnerStage>2</BurnerStage>", datei);
                 Assert.Contains("<O2 Unit=\"UNIT_VOL_PERCENT\">3.2</O2>", datei);
+                Assert.Contains("<CO_Dil Unit=\"UNIT_PPM\">12</CO_Dil>", datei);
                 string o = t.Get("/o");
                 Assert.Contains("<BurnerStage>2</BurnerStage>", o);
 

@@ -67,6 +67,31 @@ namespace A550.Tests
         }
 
         [Fact]
+        public void J13_nach_WEITER_ohne_neuen_Messwert_CSV_speichern()
+        {
+            using (var t = new Telefon(Telefon.GespeicherteSonde + "<Formatabfrage>NO</Formatabfrage><CSV>YES</CSV>", sondenPort: sonde.Port))
+            {
+                t.Tippen("VERBINDEN");
+                t.Warten("SONDE VERBUNDEN");
+                t.Tippen("MESSEN");
+                t.Warten("O 2 : 3.2 %");
+                // die Sonde antwortet nicht mehr: nach WEITER ist das Protokoll leer
+                var halt = new System.Threading.ManualResetEventSlim();
+                sonde.RequestReceived += r => { if (r == "1G") halt.Wait(); };
+                foreach (string taste in new[] { "STOP", "WEITER", "STOP", "SAVE" })
+                {
+                    for (int i = 0; i < 50 && !PhoneHost.Bildschirm().Any(e => e.Text.Contains(taste) && e.View.Enabled); i++)
+                        System.Threading.Thread.Sleep(100);
+                    t.Tippen(taste);
+                }
+                halt.Set();
+                Assert.Contains("Toast: Die Messdaten wurden gespeichert.", PhoneHost.Meldungen);
+                string[] csv = File.ReadAllLines(Datei(Path.Combine(t.Ordner, "sdcard", "elnero", "a550"), "Log_*.csv"));
+                Assert.StartsWith("Zeit:;TL[°C];TA[°C];O2[%]", csv.Last());
+            }
+        }
+
+        [Fact]
         public void J13_Grafik_STOP_Speichern_ohne_Abfrage_per_Mail_in_leeren_Speicherort()
         {
             using (var t = new Telefon(Telefon.GespeicherteSonde + "<Formatabfrage>NO</Formatabfrage><PDF>YES</PDF><Bild>YES</Bild>" +

@@ -232,6 +232,7 @@ namespace A550
                 Number = number;
                 Name = name;
                 this.aggregate = aggregate;
+                Aggregate = aggregate.ToString();
                 A2 = Double.NaN;
                 B = Double.NaN;
                 CO2Max = Double.NaN;

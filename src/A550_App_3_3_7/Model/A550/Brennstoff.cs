@@ -92,6 +92,10 @@ namespace A550
             xe = myConverter.float_to_Element(xe, this.O2ref);
             if (xe != null)
                 mdn.AppendChild(xe);
+            xe = doc.CreateElement(str_xml_brennstoff_Nr);
+            xe = myConverter.float_to_Element(xe, (float)this.brennstoff_Nr);
+            if (xe != null)
+                mdn.AppendChild(xe);
             return mdn;
         }
         public static Brennstoff getMessDaten(System.Xml.XmlNode node)
@@ -120,6 +124,8 @@ namespace A550
                             mdtn.CO2max = myConverter.string_to_float(ndn[i].InnerText); break;
                         case str_xml_O2ref:
                             mdtn.O2ref = myConverter.string_to_float(ndn[i].InnerText); break;
+                        case str_xml_brennstoff_Nr:
+                            mdtn.brennstoff_Nr = (Brstf)myConverter.string_to_byte(ndn[i].InnerText); break;
                     }
             }
             return mdtn;
@@ -130,7 +136,7 @@ namespace A550
         }
         public Brennstoff(Brennstoff B)
         {
-            this.brennstoffname = String.Format(B.brennstoffname);
+            this.brennstoffname = B.brennstoffname;
             this.phasenzustand = B.phasenzustand;
             this.brennstoff_ZIV93_Nr = B.brennstoff_ZIV93_Nr;
             this.brennstoff_Nr = B.brennstoff_Nr;
@@ -141,7 +147,7 @@ namespace A550
         }
         public void set_inhalt(Brennstoff B)
         {
-            this.brennstoffname = String.Format(B.brennstoffname);
+            this.brennstoffname = B.brennstoffname;
             this.phasenzustand = B.phasenzustand;
             this.brennstoff_ZIV93_Nr = B.brennstoff_ZIV93_Nr;
             this.O2ref = B.O2ref;
@@ -151,7 +157,7 @@ namespace A550
         }
         public bool Equals(Brennstoff B)
         {
-            bool ganz_gleich = brennstoffname.Equals(B.brennstoffname);
+            bool ganz_gleich = String.Equals(brennstoffname, B.brennstoffname);
             if (ganz_gleich) ganz_gleich = phasenzustand == B.phasenzustand;
             if (ganz_gleich) ganz_gleich = brennstoff_ZIV93_Nr == B.brennstoff_ZIV93_Nr;
             if (ganz_gleich) ganz_gleich = O2ref == B.O2ref;

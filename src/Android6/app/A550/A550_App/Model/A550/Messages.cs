@@ -119,7 +119,7 @@ namespace A550
                     document.WriteLine(textMan.GetString("str_SAVE_SEND_Seriennummer") + Log_mrw.wert.instrument_SerialNumber);
                     document.WriteLine(textMan.GetString("str_SAVE_SEND_Version") + Log_mrw.wert.instrument_Version);
                     document.WriteLine(textMan.GetString("str_SAVE_SEND_LetzteKontrolle") + Log_mrw.wert.instrument_LastCheckDate.ToShortDateString());
-                    document.WriteLine(textMan.GetString("str_SAVE_SEND_Darum") + Log_mrw.werte[0].measTime.ToShortDateString());
+                    document.WriteLine(textMan.GetString("str_SAVE_SEND_Darum") + (Log_mrw.werte.Count > 0 ? Log_mrw.werte[0] : Log_mrw.wert).measTime.ToShortDateString());
                     document.WriteLine(textMan.GetString("str_SAVE_SEND_Brennstoff:") + A550.myConvert.get_Brennstoffname(Log_mrw.wert.Brstf_Nr));
                     document.WriteLine(createKopfzeile());
                     for (int i = 0; i < Log_mrw.werte.Count; i++)
@@ -250,7 +250,7 @@ namespace A550
             string path = System.IO.Path.Combine(Konfiguration.sdCardPath, filename);
             try
             {
-                using (System.IO.Stream stream = System.IO.File.OpenWrite(path))
+                using (System.IO.Stream stream = System.IO.File.Create(path))
                 {
                     bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 100, stream);
                 }
