@@ -25,7 +25,9 @@ namespace BT
         public event SondeEventHandler sondeEvent;
 
         BluetoothSocket socket = null;
+        int verbindungsNr = 0;      // disconnect und ein neuer Connect machen einen noch laufenden Verbindungsaufbau ungueltig
         readonly object sendeSperre = new object();
+        readonly object verbindungsSperre = new object();
 
         public bool Verbunden
         {
@@ -50,12 +52,13 @@ namespace BT
             state = BT_USB_State.CONNECTING;
             melden(SondeEvents.SondeConnecting);
 
-            Thread t = new Thread(() => verbinden(address));
+            int nr = verbindungsNr;
+            Thread t = new Thread(() => verbinden(address, nr));
             t.IsBackground = true;
             t.Start();
         }
 
-        void verbinden(string address)
+        void verbinden(string address, int nr)
         {
             BluetoothSocket s = null;
             try
@@ -65,14 +68,24 @@ namespace BT
                 s = device.CreateRfcommSocketToServiceRecord(SPP_UUID);
                 s.Connect();
 
-                socket = s;
-                connectedDeviceAddresse = address;
-                connectedDeviceName = device.Name;
-                state = BT_USB_State.CONNECTED;
-                melden(SondeEvents.SondeConnected);
+                lock (verbindungsSperre)
+                {
+                    if (nr != verbindungsNr)
+                    {
+                        s.Close();
+                        return;
+                    }
+                    socket = s;
+                    connectedDeviceAddresse = address;
+                    connectedDeviceName = device.Name;
+                    state = BT_USB_State.CONNECTED;
+                    melden(SondeEvents.SondeConnected);
+                }
             }
             catch (Exception)
             {
+                if (nr != verbindungsNr)
+                    return;
                 state = BT_USB_State.OPEN_ERROR;
                 melden(SondeEvents.OpenError);
                 return;
@@ -121,8 +134,13 @@ namespace BT
 
         void schliessen()
         {
-            BluetoothSocket s = socket;
-            socket = null;
+            BluetoothSocket s;
+            lock (verbindungsSperre)
+            {
+                verbindungsNr++;
+                s = socket;
+                socket = null;
+            }
             if (s != null)
                 s.Close();
         }

@@ -145,7 +145,7 @@ namespace BT
                         {
                             subzeilen_anzahl++;
                             subzeilen_laenge.Add(sublen+1);
-                            sublen = 0;
+                            sublen = -1;    // das sublen++ der Schleife: die naechste Zeile beginnt bei 0
                         }
                     };
                     byte[][] einzelString = new byte[subzeilen_anzahl][];

@@ -124,7 +124,8 @@ namespace Java.Util
 
 namespace Java.IO
 {
-    public class IOException : System.IO.IOException
+    // wie in Mono.Android: eine Java-Ausnahme, keine System.IO.IOException
+    public class IOException : Exception
     {
         public IOException(string message) : base(message) { }
     }

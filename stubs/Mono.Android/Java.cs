@@ -99,7 +99,14 @@ namespace Java.IO
         {
             if (Exists())
                 return false;
-            System.IO.File.Create(pfad).Dispose();
+            try
+            {
+                System.IO.File.Create(pfad).Dispose();
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
+            {
+                throw new IOException(e.Message);
+            }
             return true;
         }
 

@@ -89,6 +89,23 @@ namespace A550.Tests
         }
 
         [Fact]
+        public void J15_nach_Ende_des_Apps_im_selben_Prozess_startet_Web_Service_die_Messung_im_neuen_Bildschirm()
+        {
+            using (var t = new Telefon(Telefon.GespeicherteSonde, sondenPort: sonde.Port))
+            {
+                t.Beenden();
+                using (var t2 = new Telefon(ordner: t.Ordner, sondenPort: sonde.Port, neuerProzess: false))
+                {
+                    t2.Tippen("VERBINDEN");
+                    t2.Warten("SONDE VERBUNDEN");
+                    Post(t2, "FUEL_NAT_GAS");
+                    t2.Warten("Einzelmessung läuft");
+                    Assert.Contains("TransmissionId=\"T-1\"", Ergebnis(t2));
+                }
+            }
+        }
+
+        [Fact]
         public void J15_nicht_verbunden_verbindet_zuerst_unbekannter_Brennstoff_ist_FUEL_NONE()
         {
             using (var t = new Telefon(Telefon.GespeicherteSonde, sondenPort: sonde.Port))
@@ -121,6 +138,24 @@ namespace A550.Tests
                 t.Tippen("STOP");
                 t.Tippen("SENDEN");
                 Assert.Contains("TransmissionId=\"T-1\"", t.Get("/o"));
+            }
+        }
+
+        [Fact]
+        public void J15_Vordergrund_SENDEN_ohne_Messwert_Web_Service_meldet_Fehler_und_antwortet_weiter()
+        {
+            File.Delete(werte);     // die Sonde antwortet nicht
+            using (var t = new Telefon(Telefon.GespeicherteSonde + Vordergrund, sondenPort: sonde.Port))
+            {
+                t.Tippen("VERBINDEN");
+                t.Warten("SONDE VERBUNDEN");
+                Post(t, "FUEL_NAT_GAS");
+                t.Warten("STOP");
+                t.Tippen("STOP");
+                t.Tippen("SENDEN");
+                using (var http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                    Assert.Equal(System.Net.HttpStatusCode.InternalServerError, http.GetAsync("http://127.0.0.1:" + t.Port + "/o").Result.StatusCode);
+                Assert.Contains("<Instrument", t.Get("/i"));
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias sondenStub;
 using System.Text;
 using BT;
 using Xunit;
@@ -25,6 +26,22 @@ namespace A550.Tests
 
             byte[] pruef = Encoding.ASCII.GetBytes("123456789");
             Assert.Equal(0x29B1, new Crc16Ccitt(Crc16Ccitt.InitialCrcValue.NonZero1).ComputeChecksumBytes(pruef, 0, pruef.Length));
+        }
+
+        [Fact]
+        public void Messwert_mit_Dezimalpunkt_gilt_in_jeder_Kultur()
+        {
+            var kultur = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Assert.Equal(3.2, ZIV93.ZivByteArray2Str(sondenStub::Probe.ZivFrame.Build(50, 'M', "0033.2"), 0).messwert.wert);
+                Assert.Equal(11.7, ZIV93.ZivByteArray2Str(sondenStub::Probe.ZivFrame.Build(33, 'G', "11.7"), 0).d_wert);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = kultur;
+            }
         }
     }
 }

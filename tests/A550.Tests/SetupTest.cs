@@ -21,7 +21,19 @@ namespace A550.Tests
                 t.Tippen("> WEB-Port");
                 t.Eingeben(1, "80");
                 Assert.False(PhoneHost.Bildschirm().Single(e => e.Text == "OK").View.Enabled);
-                int neu = Telefon.FreierPort(49152);
+
+                // ein belegter Port: kein Web-Service, das App laeuft weiter
+                int belegt = Telefon.FreierPort(49152);
+                var andere = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, belegt);
+                andere.Start();
+                t.Eingeben(1, belegt.ToString());
+                t.Tippen("OK");
+                System.Threading.Thread.Sleep(500);
+                andere.Stop();
+                Assert.Contains(belegt + "   > WEB-Port", t.Bildschirm);
+
+                t.Tippen("> WEB-Port");
+                int neu = Telefon.FreierPort(belegt + 1);
                 t.Eingeben(1, neu.ToString());
                 t.Tippen("OK");
                 Assert.Contains(neu + "   > WEB-Port", t.Bildschirm);

@@ -298,7 +298,7 @@ namespace BT
                 {
                     try
                     {
-                        retVal = System.Convert.ToDouble(text.Replace('.', ','));
+                        retVal = System.Convert.ToDouble(text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch { }
                 }
@@ -316,7 +316,7 @@ namespace BT
                 {
                     try
                     {
-                        retVal = Convert.ToInt16(text.Replace('.', ','));
+                        retVal = Convert.ToInt32(text.Replace('.', ','));
                     }
                     catch { }
                 }
@@ -334,7 +334,7 @@ namespace BT
                 {
                     try
                     {
-                        retVal = Convert.ToUInt16(text.Replace('.', ','));
+                        retVal = Convert.ToUInt32(text.Replace('.', ','));
                     }
                     catch { }
                 }
@@ -399,11 +399,11 @@ namespace BT
                         try
                         {
                             string val = text.Remove(0, 3);
-                            messWert.wert = Convert.ToDouble(val.Replace('.', ','));
+                            messWert.wert = Convert.ToDouble(val.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                             messWert.s_wert = val;
                         }
                         catch
-                        { }
+                        { messWert.wert = Double.NaN; }
                     }
                     else
                     {

@@ -168,7 +168,7 @@ namespace A550
                 sonde.Bt1.sondeEvent += new BT.SondeEventHandler(sondeEventHandler);
 
                 fertl = konfig_A600.fertl;
-                webService = konfig_A600.webService;
+                webService = konfig_A600.webService ?? (konfig_A600.webService = new WebService(this));
                 timerAction = konfig_A600.timerAction;
                 timer = konfig_A600.timer;
                 timer.Tick += new EventHandler(timer_Tick);
@@ -263,7 +263,7 @@ namespace A550
                 
                 timer.Enabled = false;
                 webService.Dispose();
-                webService = null;
+                webService = konfig_A600.webService = null;
             }
 
             if (z_start != null)

@@ -90,6 +90,8 @@ namespace A550
 
         private void StartRest()
         {
+            try
+            {
                 //Erzeugt einen RestService für die Sonde
                 listener = new HttpListener();
                 listener.Prefixes.Add("http://*:" + Konfiguration.web_PortNr + "/");
@@ -98,7 +100,14 @@ namespace A550
                 listener.Start();
                 
                 listener.BeginGetContext(new AsyncCallback(HandleRequest), listener);
-
+            }
+            catch (Exception e)
+            {
+                // z.B. Port belegt: kein Webservice, das App laeuft weiter
+                string em = e.Message;
+                listener.Close();
+                listener = null;
+            }
         }
 
         /// <summary>
@@ -167,7 +176,18 @@ namespace A550
         private void HandleRequest(IAsyncResult result)
         {
             string rpsResp = string.Empty;
-            HttpListenerContext context = listener.EndGetContext(result);
+            HttpListener hl = (HttpListener)result.AsyncState;
+            HttpListenerContext context;
+            try
+            {
+                context = hl.EndGetContext(result);
+            }
+            catch (Exception)
+            {
+                return;     // der Webservice wurde angehalten
+            }
+            try
+            {
             if (context.Request.HttpMethod == "GET")
             {
                 rpsResp = HTTP_GET_Method(context);
@@ -194,9 +214,18 @@ namespace A550
             System.IO.Stream output = context.Response.OutputStream;
             output.Write(data, 0, data.Length);
             output.Close();
-
-
-            listener.BeginGetContext(new AsyncCallback(HandleRequest), listener);
+            }
+            catch (Exception e)
+            {
+                string em = e.Message;
+                try { context.Response.StatusCode = 500; } catch (Exception) { }
+            }
+            finally
+            {
+                if (hl.IsListening)
+                    hl.BeginGetContext(new AsyncCallback(HandleRequest), hl);
+                context.Response.Close();
+            }
         } //private void HandleRequest(IAsyncResult result)
 
         #region GET
@@ -366,12 +395,6 @@ namespace A550
                                 fuelId = ZIV.FuelIdType_fromString(fuelIdTxt);
                                 Konfiguration.singleStart.fuelId = fuelId;
                                 Konfiguration.singleStart.TransmissionId = TransmissionId;
-                                sonde.ziv_Daten.b_datentransfer_gestartet = false;
-                                sonde.ziv_Daten.b_datentransfer_beendtet = false;
-                                sonde.ziv_Daten.b_einzelmessung_beendtet = false;
-
-
-                                s_activity.timer.Interval = 1000;
                                 if (sonde.ziv_Daten == null)
                                 {
                                     sonde.ziv_Daten = new ZIV_Daten();
@@ -380,6 +403,12 @@ namespace A550
                                 {
                                     sonde.ziv_Daten.customer_liste.Clear();
                                 }
+                                sonde.ziv_Daten.b_datentransfer_gestartet = false;
+                                sonde.ziv_Daten.b_datentransfer_beendtet = false;
+                                sonde.ziv_Daten.b_einzelmessung_beendtet = false;
+
+
+                                s_activity.timer.Interval = 1000;
 
                                 Konfiguration.einzelMessungsStatus = EinzelMessungsStatus.Start;
                                 S_Activity.pause = false;
@@ -412,7 +441,7 @@ namespace A550
             {
                 string em = e.Message;
                 string es = e.ToString();
-
+                throw;
             }
 
             return httpResp;

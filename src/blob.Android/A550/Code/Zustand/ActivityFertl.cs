@@ -240,15 +240,15 @@ namespace A550.Code.Zustand
                                 Konfiguration.singleStart.fuelId = fuelId;
                                 Konfiguration.singleStart.TransmissionId = TransmissionId;
 
-                                ga.ziv_Daten.b_datentransfer_gestartet = false;
-                                ga.ziv_Daten.b_datentransfer_beendtet = false;
-                                ga.ziv_Daten.b_einzelmessung_beendtet = false;
-                                s_activity.timer.Interval = 1000;
-
                                 if (ga.ziv_Daten == null)
                                     ga.ziv_Daten = new ZIV_Daten();
                                 else
                                     ga.ziv_Daten.customer_liste.Clear();
+
+                                ga.ziv_Daten.b_datentransfer_gestartet = false;
+                                ga.ziv_Daten.b_datentransfer_beendtet = false;
+                                ga.ziv_Daten.b_einzelmessung_beendtet = false;
+                                s_activity.timer.Interval = 1000;
 
                                 if (ga.Bt1.Verbunden)
                                 {
@@ -288,7 +288,7 @@ namespace A550.Code.Zustand
                 _file.CreateNewFile();
 
             }
-            catch (IOException e)
+            catch (Java.IO.IOException e)
             {
                 string mes = e.Message;
             }

@@ -40,5 +40,5 @@ namespace A550.Code.Zustand
 
 
     public delegate void Text_EventHandler(Text_EventArgs e);
-    public delegate void XmlDocument_EventHandler(Text_EventArgs e);
+    public delegate void XmlDocument_EventHandler(XmlDocument_EventArgs e);
 }
