@@ -99,14 +99,7 @@ namespace Java.IO
         {
             if (Exists())
                 return false;
-            try
-            {
-                System.IO.File.Create(pfad).Dispose();
-            }
-            catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
-            {
-                throw new IOException(e.Message);
-            }
+            System.IO.File.Create(pfad).Dispose();
             return true;
         }
 
