@@ -822,7 +822,7 @@ namespace A550
       private LinearLayout createLayout()
       {
         float h = 0.6f * parentActivity.konfig_A600.TextHeight;
-        int width, pa = (int)Math.Round(h * 0.5, 0);
+        int i, pa = (int)Math.Round(h * 0.5, 0);
         if (h < 14.0f)
           h = 14.0f;
         parentActivity.displayBerechnen();
@@ -846,24 +846,24 @@ namespace A550
         else if (ActivityEingabe.s_Kopfzeilen.Length < 6)                 // in Konfiguration falsche Anzahl, daher neu initialisieren
         {
           string[] zeilen = new string[6];
-          for (width = 0; width < ActivityEingabe.s_Kopfzeilen.Length; width++)
-            zeilen[width] = ActivityEingabe.s_Kopfzeilen[width];
+          for (i = 0; i < ActivityEingabe.s_Kopfzeilen.Length; i++)
+            zeilen[i] = ActivityEingabe.s_Kopfzeilen[i];
           ActivityEingabe.s_Kopfzeilen = zeilen;
         }
-        for (width = 0; width < kopfZeilen.Length; width++)
+        for (i = 0; i < kopfZeilen.Length; i++)
         {
-          kopfZeilen[width] = new EditText(context);
-          kopfZeilen[width].InputType = InputTypes.ClassText;
-          kopfZeilen[width].SetTypeface(Fonts.OpenSans_Bold, TypefaceStyle.Normal);
-          kopfZeilen[width].SetTextSize(ComplexUnitType.Px, width == 0 ? h * 1.4f : h);
-          kopfZeilen[width].Text = string.IsNullOrEmpty(ActivityEingabe.s_Kopfzeilen[width]) ? string.Empty : ActivityEingabe.s_Kopfzeilen[width];
-          if (width == zeile)
+          kopfZeilen[i] = new EditText(context);
+          kopfZeilen[i].InputType = InputTypes.ClassText;
+          kopfZeilen[i].SetTypeface(Fonts.OpenSans_Bold, TypefaceStyle.Normal);
+          kopfZeilen[i].SetTextSize(ComplexUnitType.Px, i == 0 ? h * 1.4f : h);
+          kopfZeilen[i].Text = string.IsNullOrEmpty(ActivityEingabe.s_Kopfzeilen[i]) ? string.Empty : ActivityEingabe.s_Kopfzeilen[i];
+          if (i == zeile)
           {
-            kopfZeilen[width].RequestFocus();
-            kopfZeilen[width].SetSelection(pos);
+            kopfZeilen[i].RequestFocus();
+            kopfZeilen[i].SetSelection(pos);
           }
-          kopfZeilen[width].TextChanged += new EventHandler<Android.Text.TextChangedEventArgs>(kopfZeilen_TextChanged);
-          layout_eingabe.AddView(kopfZeilen[width]);
+          kopfZeilen[i].TextChanged += new EventHandler<Android.Text.TextChangedEventArgs>(kopfZeilen_TextChanged);
+          layout_eingabe.AddView(kopfZeilen[i]);
         }
         layout.AddView(layout_eingabe);
         
@@ -874,17 +874,17 @@ namespace A550
         butt[0] = butt_abbruch = new myButton(context, eButtAction.ABBRUCH);
         butt[1] = butt_ok = new myButton(context, eButtAction.OK);
         LinearLayout[] dumX = new LinearLayout[2];
-        for (width = 0; width < butt.Length; width++)
+        for (i = 0; i < butt.Length; i++)
         {
-          butt[width].Click += new EventHandler(butt_Click);
-          butt[width].LayoutParameters = new LinearLayout.LayoutParams(parentActivity.buttWidth, ViewGroup.LayoutParams.FillParent, 3.0f);
-          butt[width].SetTextSize(ComplexUnitType.Px, parentActivity.buttTextHeight);
-          layout_butt.AddView(butt[width]);
-          if (width < 2)
+          butt[i].Click += new EventHandler(butt_Click);
+          butt[i].LayoutParameters = new LinearLayout.LayoutParams(parentActivity.buttWidth, ViewGroup.LayoutParams.FillParent, 3.0f);
+          butt[i].SetTextSize(ComplexUnitType.Px, parentActivity.buttTextHeight);
+          layout_butt.AddView(butt[i]);
+          if (i < 2)
           {
-            dumX[width] = new LinearLayout(context);
-            dumX[width].LayoutParameters = new ViewGroup.LayoutParams(2, ViewGroup.LayoutParams.FillParent);
-            layout_butt.AddView(dumX[width]);
+            dumX[i] = new LinearLayout(context);
+            dumX[i].LayoutParameters = new ViewGroup.LayoutParams(2, ViewGroup.LayoutParams.FillParent);
+            layout_butt.AddView(dumX[i]);
           }
         }
         layout.AddView(layout_butt);
@@ -903,7 +903,7 @@ namespace A550
       private void kopfZeilen_TextChanged(object sender, EventArgs e)
       {
         for (int i = 0; i < kopfZeilen.Length; i++)
-          if (sender == (object) kopfZeilen[i])
+          if (sender == kopfZeilen[i])
           {
             zeile = i;
             pos = kopfZeilen[i].SelectionStart;

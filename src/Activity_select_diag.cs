@@ -188,8 +188,7 @@ namespace A550
         private void setWA_werte()
         {
             int i;
-            int test = (mrw_lockal.Length + 1) / 2;
-            if (WA_count_visible != test)
+            if (WA_count_visible != (mrw_lockal.Length + 1) / 2)
             {
                 deactivate();
                 SetContentView(createLayout());

@@ -73,17 +73,17 @@ namespace A550
 			int screenWidth = ScreenSize.Width();
 			int screenHeight = ScreenSize.Height();
 
-			int screenMinWidth = 0;
+			int butt_Height = 0;
 			int butt_Width;
 			int dy;
 
 			if (screenWidth > screenHeight)
-				screenMinWidth = ScreenSize.Height() / 14;
+				butt_Height = ScreenSize.Height() / 14;
 			else
-				screenMinWidth = ScreenSize.Height() / 20;
+				butt_Height = ScreenSize.Height() / 20;
 
-			butt_Width = screenMinWidth * 7 / 2;
-			dy = screenMinWidth / 20;
+			butt_Width = butt_Height * 7 / 2;
+			dy = butt_Height / 20;
 
 			if (dy == 0)
 				dy = 1;
@@ -146,7 +146,7 @@ namespace A550
 			for (int i = 0; i < butt.Length; i++)
 			{
 				butt[i].Click += butt_Click;
-				butt[i].LayoutParameters = new LinearLayout.LayoutParams(butt_Width, screenMinWidth, 1);
+				butt[i].LayoutParameters = new LinearLayout.LayoutParams(butt_Width, butt_Height, 1);
 				butt[i].SetTextSize(ComplexUnitType.Px, textHeight);
 				layout_butt.AddView(butt[i]);
 

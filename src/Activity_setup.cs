@@ -92,7 +92,7 @@ namespace A550
 
 
             scrollView = new ScrollView(this);
-            scrollView.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+            scrollView.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             
             layout_body = new LinearLayout(this);
             layout_body.Orientation = Orientation.Vertical;
@@ -106,7 +106,7 @@ namespace A550
             {
                 butt[b] = new myButtonSetup(this);
                 butt[b].b_2_Zeilig = portrait;
-                butt[b].LayoutParameters = new ViewGroup.LayoutParams(-1, butt_Height);
+                butt[b].LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, butt_Height);
                 butt[b].Gravity = GravityFlags.CenterVertical;
                 butt[b].SetPadding(padding_seite, spalte, padding_seite, 0);
                 butt[b].SetTypeface(Fonts.OpenSans_Bold, TypefaceStyle.Normal);
@@ -123,7 +123,7 @@ namespace A550
             for (b = 0; b < LL_spalte.Length; b++)
             {
                 LL_spalte[b] = new LinearLayout(this);
-                LL_spalte[b].LayoutParameters = new ViewGroup.LayoutParams(-1, spalte);
+                LL_spalte[b].LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, spalte);
             }
 
             for (b=0; b<TB.Length; b++)

@@ -46,7 +46,7 @@ namespace A550
             layout = new LinearLayout(this);
             layout.Orientation = Orientation.Vertical;
             
-            layout.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+            layout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
 
             // header title
@@ -55,10 +55,10 @@ namespace A550
             //===================================================================================================
             layout_paired_devices = new LinearLayout(this);
             layout_paired_devices.Orientation = Orientation.Vertical;
-            layout_paired_devices.LayoutParameters = new LinearLayout.LayoutParams(-1, -2, 2);
+            layout_paired_devices.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, 2);
 
             TB_paired_devices = new TextView(this);
-            TB_paired_devices.LayoutParameters = new LinearLayout.LayoutParams(-1, -2);
+            TB_paired_devices.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             TB_paired_devices.Text = "Bereits gekoppelte Geräte";
             TB_paired_devices.Visibility = ViewStates.Gone;
             TB_paired_devices.SetBackgroundColor(Color.Rgb(102, 102, 102));
@@ -67,7 +67,7 @@ namespace A550
             layout_paired_devices.AddView(TB_paired_devices);
 
             LV_paired_devices = new ListView(this);
-            LV_paired_devices.LayoutParameters = new LinearLayout.LayoutParams(-1, -2);
+            LV_paired_devices.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             LV_paired_devices.StackFromBottom = true;
             layout_paired_devices.AddView(LV_paired_devices);
             
@@ -78,10 +78,10 @@ namespace A550
             //===================================================================================================
             layout_new_devices = new LinearLayout(this);
             layout_new_devices.Orientation = Orientation.Vertical;
-            layout_new_devices.LayoutParameters = new LinearLayout.LayoutParams(-1, -2, 1);
+            layout_new_devices.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, 1);
 
             TB_new_devices = new TextView(this);
-            TB_new_devices.LayoutParameters = new LinearLayout.LayoutParams(-1, -2, 0);
+            TB_new_devices.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, 0);
             TB_new_devices.Text = "Andere Geräte";
             TB_new_devices.Visibility = ViewStates.Gone;
             TB_new_devices.SetBackgroundColor(Color.Rgb(102, 102, 102));
@@ -90,12 +90,12 @@ namespace A550
             layout_new_devices.AddView(TB_new_devices);
 
             LV_new_devices = new ListView(this);
-            LV_new_devices.LayoutParameters = new LinearLayout.LayoutParams(-1, -2, 1);
+            LV_new_devices.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, 1);
             LV_new_devices.StackFromBottom = true;
             layout_new_devices.AddView(LV_new_devices);
             
             butt_scan = new Button(this);
-            butt_scan.LayoutParameters = new LinearLayout.LayoutParams(-1, -1, 0);
+            butt_scan.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent, 0);
             butt_scan.Text = "Weitere Geräte suchen";
             layout_new_devices.AddView(butt_scan);
 
@@ -229,11 +229,11 @@ namespace A550
         //=========================================================================================	
         public class Receiver : BroadcastReceiver{
 		
-            private Activity _chat;
+            private Activity _activity;
             
-            public Receiver(Activity chat)
+            public Receiver(Activity activity)
             {
-                _chat = chat;
+                _activity = activity;
             }
 			
             // BroadcastReceiver
@@ -256,11 +256,11 @@ namespace A550
                 {
                     if (BluetoothAdapter.ActionDiscoveryFinished == action) 
                     {
-                        _chat.SetProgressBarIndeterminateVisibility(false);
-                        _chat.SetTitle(Resource.String.select_device);
+                        _activity.SetProgressBarIndeterminateVisibility(false);
+                        _activity.SetTitle(Resource.String.select_device);
                         if (newDevicesArrayAdapter.Count == 0)
                         {
-                            String noDevices = _chat.Resources.GetText(Resource.String.none_found).ToString();
+                            String noDevices = _activity.Resources.GetText(Resource.String.none_found).ToString();
                             newDevicesArrayAdapter.Add(noDevices);
                         }
                     }

@@ -63,8 +63,8 @@ namespace A550
             tChart1.Panel.Gradient.Visible = false;
             setAxis();
             setSeries();
-            TeeChartTheme y  = new TeeChartTheme(tChart1.Chart);
-            y.Apply();
+            TeeChartTheme theme = new TeeChartTheme(tChart1.Chart);
+            theme.Apply();
        
             tChart1.Panel.Gradient.Visible = false;
             tChart1.Panel.Transparent = false;

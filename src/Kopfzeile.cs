@@ -107,7 +107,7 @@ namespace A550
                 header_ButtWidth = (int)(width * 0.092);
                 spalte = (int)(width *0.003);
                 if (spalte < 2) spalte = 2;
-                font_H_kopf = (int)Math.Round((double)(LL_width * 0.048));
+                font_H_kopf = (int)Math.Round(LL_width * 0.048);
             }
             else
             {
@@ -115,7 +115,7 @@ namespace A550
                 header_ButtWidth = (int)(height * 0.095);
                 spalte = (int)(height * 0.004);
                 if (spalte < 2) spalte = 2;
-                font_H_kopf = (int)Math.Round((double)(LL_width * 0.054));
+                font_H_kopf = (int)Math.Round(LL_width * 0.054);
             }
             LL_width = displayWidth;
         }

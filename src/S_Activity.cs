@@ -22,7 +22,6 @@ using System.IO;
 using Android.Graphics.Drawables;
 using Android.Preferences;
 using Android.Telephony;
-using A550;
 using Android.Content.Res;
 
 namespace A550
@@ -303,7 +302,7 @@ namespace A550
                 case 2:
                     bt.OnActivityResult(requestCode, resultCode, data);
                     break;
-                case 11:
+                case (int)eAction_Activity.select_mrw:
                     if (data != null)
                     {
                         i = data.GetIntExtra("NeueAdresse", -1);
@@ -311,7 +310,7 @@ namespace A550
                             z_diagramm.setParameterIndex(i);
                     }
                     break;
-                case 12:
+                case (int)eAction_Activity.create_copy:
                     if (data != null)
                     {
                         i = data.GetIntExtra("Speicherplatz", -1);
@@ -319,7 +318,7 @@ namespace A550
                             Log_mrw.copyStack[(i + 1)] = Log_mrw.wert;
                     }
                     break;
-                case 13:
+                case (int)eAction_Activity.saveFormat:
                     if (konfig_A600.b_saveSendMesswerte && resultCode == Result.Ok)
                     {
                         konfig_A600.b_saveSendMesswerte = false;

@@ -1010,11 +1010,11 @@ namespace A550
             float xl;
             float f1, f2, f3;
 
-            f1 = (float)rct.Width();
-            f2 = (float)rct.Height();
+            f1 = rct.Width();
+            f2 = rct.Height();
 
-            xl = f1 / (float)width;
-            f3 = f2 / (float)height;
+            xl = f1 / width;
+            f3 = f2 / height;
 
             if (xl < 0) xl = -xl;
             if (f3 < 0) f3 = -f3;
@@ -1023,7 +1023,7 @@ namespace A550
 
             if (f1 > 1.0 || f1 < 0.85)
             {
-                paint.name.TextSize = (float)(paint.name.TextSize / f1);
+                paint.name.TextSize = paint.name.TextSize / f1;
                 paint.index.TextSize = paint.name.TextSize * knt_index;
                 paint.wert.TextSize
                     = paint.dp.TextSize

@@ -111,7 +111,7 @@ namespace A550
 
             string s = getWebInhalt();
             web_View.LoadData(s, "text/html", "UTF-8");
-            web_View.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+            web_View.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             
             web_View.ScrollTo(0, scrollY * H / W);
 

@@ -326,7 +326,7 @@ namespace A550
             s_activity.setZustand(Zustand.INSTRUMENT_INFO);
         }
 
-        #region King_abfragen
+        #region Buttons_abfragen
 
         public void butt_Click(object sender, EventArgs e)
         {
@@ -391,7 +391,7 @@ namespace A550
 
             butt_Text_Height = (float)(w / 28.05);           
 
-            font_H_Zeile_gross = (int)(Math.Round((float)(LL_width) * 0.0357, 0));
+            font_H_Zeile_gross = (int)(Math.Round(LL_width * 0.0357, 0));
 
             if (w < h)
             {
@@ -406,7 +406,7 @@ namespace A550
                 buttonPaddingTop = padding_Top;
                 buttonHeight = (int)(w * 0.222);
 
-                Font_H_Button = (int)(Math.Round((float)(LL_width) * 0.054, 0));
+                Font_H_Button = (int)(Math.Round(LL_width * 0.054, 0));
             }
             else
             {
@@ -422,7 +422,7 @@ namespace A550
                 buttonPaddingTop = (int)(h * 0.056);
                 buttonHeight = (int)(h * 0.222);
 
-                Font_H_Button = (int)(Math.Round((float)(LL_width) * 0.06, 0));
+                Font_H_Button = (int)(Math.Round(LL_width * 0.06, 0));
             }
 
             padding_Seite = kopfzeile.header_ButtWidth;          

@@ -316,9 +316,9 @@ namespace A550
                         setZustandVorheriges();
                         break;
                     case eButtAction.SETUP:
-                        ((View)kopfzeile.butt_setup).Enabled = false;
+                        kopfzeile.butt_setup.Enabled = false;
                         context.StartActivity(typeof(Activity_setup));
-                        ((View)kopfzeile.butt_setup).Enabled = true;
+                        kopfzeile.butt_setup.Enabled = true;
                         break;
                     case eButtAction.MESSEN:
                         s_activity.setZustand(Zustand.MESSUNG);

@@ -164,23 +164,23 @@ namespace A550
         // LayoutMitte
         layout_AnzeigeBereich = new LinearLayout(context);
         layout_AnzeigeBereich.Orientation = Orientation.Horizontal;
-        layout_AnzeigeBereich.LayoutParameters = new LinearLayout.LayoutParams(-1, LL_height - kopfzeile.headerHeight - fusszeile.buttUntenHeight, 0f);
+        layout_AnzeigeBereich.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, LL_height - kopfzeile.headerHeight - fusszeile.buttUntenHeight, 0f);
         layout_AnzeigeBereich.SetBackgroundColor(Color.Rgb(242, 242, 242));
 
         L_randLinks = new LinearLayout(context);
-        L_randLinks.LayoutParameters = new LinearLayout.LayoutParams(randLinks, -1);
+        L_randLinks.LayoutParameters = new LinearLayout.LayoutParams(randLinks, ViewGroup.LayoutParams.MatchParent);
 
         layout_WertAnzeige = new LinearLayout(context);
         layout_WertAnzeige.Orientation = Orientation.Vertical;
 
         scrollView = new ScrollView(context);
-        scrollView.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+        scrollView.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
         setWA_Array( landscapeOrient);
        
         try
         {
-            layout_WertAnzeige.LayoutParameters = new LinearLayout.LayoutParams(-2, -2,1);
+            layout_WertAnzeige.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent,1);
         
             layout_AnzeigeBereich.AddView(L_randLinks);
             scrollView.AddView(layout_WertAnzeige);
@@ -287,18 +287,18 @@ namespace A550
 			WA[i].ForeColor = Color.Rgb(0, 114, 187);
             WA[i].SetMinHeight(30);
             WA[i].SetMaxWidth(90);
-            WA[i].LayoutParameters = new LinearLayout.LayoutParams(-2, hoehe, 1f);
+            WA[i].LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, hoehe, 1f);
         }
 
        	layout_WertAnzeige = new LinearLayout(context);
            layout_WertAnzeige.Orientation = Orientation.Vertical;
-           layout_WertAnzeige.LayoutParameters = new LinearLayout.LayoutParams(-2, -2, 1);
+           layout_WertAnzeige.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, 1);
         
         layout_WA = new LinearLayout[12];
         for (i = j = 0; i < layout_WA.Length; i++)
         {
             LinearLayout LL_spalte = new LinearLayout(context);
-            LL_spalte.LayoutParameters = new ViewGroup.LayoutParams(spalte, -1);
+            LL_spalte.LayoutParameters = new ViewGroup.LayoutParams(spalte, ViewGroup.LayoutParams.MatchParent);
             LL_spalte.SetBackgroundColor(Color.Rgb(242, 242, 242));
             
             layout_WA[i] = new LinearLayout(context);
@@ -306,7 +306,7 @@ namespace A550
             layout_WA[i].AddView(WA[j++]);
             layout_WA[i].AddView(LL_spalte);
             layout_WA[i].AddView(WA[j++]);
-            layout_WA[i].LayoutParameters = new LinearLayout.LayoutParams(-2, -2, 0);
+            layout_WA[i].LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, 0);
             layout_WertAnzeige.AddView(layout_WA[i]);
             LinearLayout LL_zeile = new LinearLayout(context);
             LL_zeile.LayoutParameters = new ViewGroup.LayoutParams(2 * breite + spalte, spalte);
@@ -361,7 +361,7 @@ namespace A550
 
                 
                 case eButtAction.COPY:
-                    s_activity.StartActivityForResult(typeof(Activity_select_copy), 12);
+                    s_activity.StartActivityForResult(typeof(Activity_select_copy), (int)eAction_Activity.create_copy);
                     break;
 
                 
@@ -374,7 +374,7 @@ namespace A550
                     if (konfig_A600.b_Formatabfrage)
                     {
                         konfig_A600.b_saveSendMesswerte = true;
-                        s_activity.StartActivityForResult(typeof(Activity_SaveFormat), 13);
+                        s_activity.StartActivityForResult(typeof(Activity_SaveFormat), (int)eAction_Activity.saveFormat);
                     }
                     else
                   {
@@ -442,9 +442,8 @@ namespace A550
 
 			for (i = 0; i < WA.Length; i++)
             {
-				int k = i;
-				if (k < wert.mrw.Length)
-					WA[i].set_mrw(wert.mrw[k]);
+				if (i < wert.mrw.Length)
+					WA[i].set_mrw(wert.mrw[i]);
 				else
 					WA[i].set_mrw(false);
             }

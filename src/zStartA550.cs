@@ -91,7 +91,6 @@ namespace A550
 
 		public void activate()
 		{
-			TextManager textMan = s_activity.textMan;
 			s_activity.SetContentView(createLayout());
 
 			sondeEventHandler_action = sondeEventHandler;
@@ -135,7 +134,7 @@ namespace A550
 
 
 			LinearLayout L_oben = new LinearLayout(context);
-			L_oben.LayoutParameters = new ViewGroup.LayoutParams(-1, logo_y);//Höhe
+			L_oben.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, logo_y);//Höhe
 			layout_LOGO.AddView(L_oben);
 
 
@@ -266,7 +265,7 @@ namespace A550
 				layout_mitte_padding_seite = dW * 18 / 285;
 
 				font1_height = logo_height * 48 / 82;
-				konfig_A600.TextHeight = font2_height = (float)((float)dH / 56.1);
+				konfig_A600.TextHeight = font2_height = (float)(dH / 56.1);
 				font2_height *= (float)15 / 10;
 
 
@@ -297,7 +296,7 @@ namespace A550
 				layout_mitte_padding_seite = dH * 48 / 750;
 
 				font1_height = (int)(dH / 25.6);
-				konfig_A600.TextHeight = font2_height = (float)((float)dW / 56.1);
+				konfig_A600.TextHeight = font2_height = (float)(dW / 56.1);
 				font2_height *= (float)12 / 10;
 
 				butt_padding_unten = dH * 14 / 640;
@@ -349,29 +348,29 @@ namespace A550
 			if (sonde.ziv_Daten.customer_act == null)
 				sonde.ziv_Daten.customer_act = new ZIV_Daten.CustomerType();
 
-			ZIV_Daten.FireplaceType owner = sonde.ziv_Daten.customer_act.Fireplace;
+			ZIV_Daten.FireplaceType fireplace = sonde.ziv_Daten.customer_act.Fireplace;
 			StringBuilder daten = new StringBuilder();
 
 			if (sonde.ziv_Daten.instrument != null)
 				daten.Append(sonde.ziv_Daten.instrument.getText());
 
-			if (owner != null)
+			if (fireplace != null)
 			{
-				if (owner.Fuel != null)
-					daten.Append(owner.Fuel.getText_BS());
+				if (fireplace.Fuel != null)
+					daten.Append(fireplace.Fuel.getText_BS());
 
-				if (owner.Fuel != null)
+				if (fireplace.Fuel != null)
 				{
-					AggregateType aggregate = owner.Fuel.Aggregate;
-					if (owner.OilGasMeasurement != null && ( (aggregate == AggregateType.AGGR_GAS) || (aggregate == AggregateType.AGGR_LIQUID) ))
-						daten.Append(owner.OilGasMeasurement.getText_BS());
+					AggregateType aggregate = fireplace.Fuel.Aggregate;
+					if (fireplace.OilGasMeasurement != null && ( (aggregate == AggregateType.AGGR_GAS) || (aggregate == AggregateType.AGGR_LIQUID) ))
+						daten.Append(fireplace.OilGasMeasurement.getText_BS());
 
-					if (owner.SolidMeasurement != null)
-						daten.Append(owner.SolidMeasurement.getText_BS());
+					if (fireplace.SolidMeasurement != null)
+						daten.Append(fireplace.SolidMeasurement.getText_BS());
 				}
 
-				if (owner.HeatingCheck != null)
-					daten.Append(owner.HeatingCheck.getText_BS());
+				if (fireplace.HeatingCheck != null)
+					daten.Append(fireplace.HeatingCheck.getText_BS());
 
 				sonde.ziv_Daten.b_einzelmessung_beendtet = true;
 
