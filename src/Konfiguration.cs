@@ -786,7 +786,7 @@ namespace A550
                 if (enabled_pr != value)
                 {
                     if (value)
-                        doStuff();
+                        startTimer();
                     else
                         OnDestroy();
                 }
@@ -811,7 +811,7 @@ namespace A550
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
             var res = base.OnStartCommand(intent, flags, startId);
-            doStuff();
+            startTimer();
             return res;
         }
 
@@ -824,7 +824,7 @@ namespace A550
             _timer.Dispose();
         }
 
-        void doStuff()
+        void startTimer()
         {
             _timer = new System.Threading.Timer((o) =>
             {

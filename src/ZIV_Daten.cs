@@ -2574,7 +2574,7 @@ namespace A550
             return doc;
         }
 
-        #endregion ->El-React
+        #endregion ->ZIV_Daten private
 
         #region public types SingleStart
         public class SingleStart

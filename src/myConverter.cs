@@ -157,19 +157,19 @@ namespace A550
             DateTime datetime = DateTime.MinValue;
             try
             {
-                Int16 val;
+                Int16 i;
                 Int16 year = 0;
                 Int16 month = 0;
                 Int16 day = 0;
                 XmlNodeList childNodes = node.ChildNodes;
 
-                for (val = 0; val < childNodes.Count; val++)
+                for (i = 0; i < childNodes.Count; i++)
                 {
-                    switch (childNodes[val].Name)
+                    switch (childNodes[i].Name)
                     {
-                        case str_xml_Year: year = string_to_Int16(childNodes[val].InnerText); break;
-                        case str_xml_Month: month = string_to_Int16(childNodes[val].InnerText); break;
-                        case str_xml_Day: day = string_to_Int16(childNodes[val].InnerText); break;
+                        case str_xml_Year: year = string_to_Int16(childNodes[i].InnerText); break;
+                        case str_xml_Month: month = string_to_Int16(childNodes[i].InnerText); break;
+                        case str_xml_Day: day = string_to_Int16(childNodes[i].InnerText); break;
                     }
                 }
                 datetime = new DateTime(year, month, day);
