@@ -304,15 +304,15 @@ namespace A550
         private string HTTP_GET_Method_SingleResult_multipoint(string httpResp)
         {
             int i;
-            OnlineWerte[] x = Log_mrw.copyStack;
+            OnlineWerte[] copyStack = Log_mrw.copyStack;
             for (i = 0; i < Log_mrw.copyStack.Length; i++)
-                x[i] = Log_mrw.copyStack[i];
+                copyStack[i] = Log_mrw.copyStack[i];
 
-            if ((x == null) || (x.Length == 0))
+            if ((copyStack == null) || (copyStack.Length == 0))
                 httpResp = sPendingSingleResult;
             else
             {
-                sResponse = sonde.ziv_Daten.getSingleResult_multipoint(x).InnerXml;
+                sResponse = sonde.ziv_Daten.getSingleResult_multipoint(copyStack).InnerXml;
 
                 httpResp = sResponse.Replace("TransmissionId='0'", "TransmissionId='" + TransmissionId + "'");
             }

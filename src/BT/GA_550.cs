@@ -101,7 +101,7 @@ namespace BT
             {
                 
                 #region Behandlung Fragment und Bytearray (CR, Subzeilen)
-                if (seA.b_array != null && seA.b_array.Length == 1 && (seA.b_array[0] == 0x06 || seA.b_array[0] == 0x15))
+                if (seA.b_array != null && seA.b_array.Length == 1 && (seA.b_array[0] == ACK[0] || seA.b_array[0] == NAK[0]))
                 {
                 }
                 else

@@ -71,14 +71,14 @@ namespace BT
                     default:
                         if (instr[i] >= 0x410 && instr[i] <= 0x44f)
                         {
-                            int t = (int)instr[i];
+                            int t = instr[i];
                             t -= 1008;
-                            bList.Add((byte)0x0E);
+                            bList.Add(0x0E);
                             charToAdd = t;
                         }
                         else
                         {
-                            charToAdd = (int)instr[i];
+                            charToAdd = instr[i];
                         }
                         break;
                 }
@@ -93,13 +93,13 @@ namespace BT
                 bList.Add((byte)crcString[i]);
 
 
-            bList.Add((byte)0x0D);
+            bList.Add(0x0D);
 
             retData = bList.ToArray();
             return retData;
         }
 
-        private static bool isent_GOUNFM(char Z)
+        private static bool isNot_GOUNFM(char Z)
         {
             switch (Z)
             {

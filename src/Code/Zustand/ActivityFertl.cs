@@ -32,7 +32,7 @@ namespace A550.Code.Zustand
         string XML_Text = string.Empty;
 
         DateTime abfragezeit = DateTime.Now + new TimeSpan(0, 0, 10);
-        int temp_coünt = 0;
+        int temp_count = 0;
 
         protected override void OnCreate(Bundle bundle)
         {
@@ -109,7 +109,7 @@ namespace A550.Code.Zustand
                 else
                 {
                     timerCount = 5;
-                    temp_coünt++;
+                    temp_count++;
                 }
             }
             else if (timerCount >= 15)

@@ -69,7 +69,7 @@ namespace A550.Code.Zustand
 
                 //registrieren der Sendenden Daten in den Stream
                 
-                webReq.ContentLength = (long)System.Text.Encoding.UTF8.GetByteCount(body);
+                webReq.ContentLength = System.Text.Encoding.UTF8.GetByteCount(body);
                 IAsyncResult asyncRQS = webReq.BeginGetRequestStream(null, null);
                 
 
